@@ -1,0 +1,4 @@
+/// <summary>
+/// Same behaviour as ConfirmationModal under its own type.
+/// </summary>
+public class BackButtonModal : ConfirmationModal { }
