@@ -400,7 +400,7 @@ public class CelestialBody : MonoBehaviour {
 			PlayerShip.Instance.ReportDistanceUntilWarpEnable(distanceUntilWarp, maxDistanceFromBody);
 
 			if (this.hasMusic) {
-				AudioManager.Instance.IncludeSoundtrackLayer(this.music, 1, fadeInTime: 3.5f, fullVolumeDistFromPlayer: 7);
+				AudioManager.Instance.IncludeSoundtrackLayer(this.music, 1, delay: 3.5f, crossfadeDuration: 7);
 			}
 		}
 
@@ -459,7 +459,7 @@ public class CelestialBody : MonoBehaviour {
 			if (tradingMessage == null) {
 				// The first message shows the surface distance, while updates subtract
 				// InteractDistance, so the two texts measure from different points.
-				tradingMessage = GameController.Instance.MakeUIMessage(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer) + "~");
+				tradingMessage = GameController.Instance.MakeUIMessage(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer) + "~", false);
 			}
 			else {
 				tradingMessage.UpdateText(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer - InteractDistance) + "~");

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum EnchantType : int { Thrust, Cargo }
-
 public static class EnchantHelper
 {
 	public static void EnchantCurrentShipCargo( int bonusAmount )
@@ -14,7 +12,7 @@ public static class EnchantHelper
 		EnchantCurrentShip( bonusAmount, 0 );
 	}
 	
-	public static Item GetItemForEnchantType( EnchantType enchantType )
+	public static Item GetItemForEnchantType( this EnchantType enchantType )
 	{
 		switch( enchantType )
 		{

@@ -252,7 +252,7 @@ public class GameController : MonoBehaviour
         // the grant is repeated later.
         if (!InventoryDataManager.InitialShipGranted) {
             InventoryDataManager.InitialShipGranted = true;
-            InventoryDataManager.GrantItem(DesignConstants.INITIAL_SHIP);
+            InventoryDataManager.GrantItem(DesignConstants.INITIAL_SHIP, 1);
         }
 
         SaveDataStore.LoadCurrentShip();
@@ -313,7 +313,7 @@ public class GameController : MonoBehaviour
         if (isPaused)
         {
             // Save the data
-            SaveDataStore.SavePlayerData(saveAsynchronously: true, onComplete: this.MakeSaveUIMessage, saveJsonToConsole: false);
+            SaveDataStore.SavePlayerData(isAutosave: true, makeSaveUIMessageAction: this.MakeSaveUIMessage, silent: false);
         }
     }
 
@@ -348,7 +348,7 @@ public class GameController : MonoBehaviour
             }
 
             // Save the data
-            SaveDataStore.SavePlayerData(saveAsynchronously: true, onComplete: Instance.MakeSaveUIMessage, saveJsonToConsole: false);
+            SaveDataStore.SavePlayerData(isAutosave: true, makeSaveUIMessageAction: Instance.MakeSaveUIMessage, silent: false);
         });
     }
 
@@ -377,7 +377,7 @@ public class GameController : MonoBehaviour
             }
             else
             {
-                frameRateMessage.UpdateText("<color=" + UIMessage.RED + ">(Debug) </color> fps: " + fps, animate: true);
+                frameRateMessage.UpdateText("<color=" + UIMessage.RED + ">(Debug) </color> fps: " + fps, stopFade: true);
             }
         }
     }

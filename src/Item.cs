@@ -29,8 +29,8 @@ public class Item
 
 //---Instance fields:
 
-	public Item (string iconRef, ItemType type, string name, string descr, Rarity rarity,
-		int quant, Range origPurchasePrice = null, List<string> originSolarSystems = null)
+	public Item (string iconRef, ItemType type, string name, string descr, Rarity rarity = Rarity.Common,
+		int quant = 1, Range origPurchasePrice = null, List<string> originSolarSystems = null)
 	{
 		IconRef = iconRef;
 		Name = name;

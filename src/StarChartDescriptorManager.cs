@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Builds the icon lists for the star chart: one for the whole system and one for the area around
@@ -25,7 +24,7 @@ public static class StarChartDescriptorManager
         var ownIcon = GetShipIcon(ownPosition, axis2);
         // Hidden bodies and descriptors meant for the local view are left out, so only system-view
         // bodies reach the chart.
-        var chartDescriptors = GameController.Instance.Cache.AllChartDescriptorsInSystem.FindAll(descriptor => descriptor.LocalityType == CelestialBodyChartDescriptor.Type.ForSolarSystemView && !descriptor.CelestialBody.Hidden);
+        var chartDescriptors = GameController.Instance.Cache.AllChartDescriptorsInSystem.FindAll(descriptor => descriptor.LocalityType == CelestialBodyChartDescriptor.Type.RelativeToSystem && !descriptor.CelestialBody.Hidden);
         var iconList = chartDescriptors.Map(descriptor => new DynamicStarChartIconData(descriptor, axis2, false));
 
         // The ship icon is added last so it sits after every body icon in the list.
@@ -76,10 +75,13 @@ public static class StarChartDescriptorManager
 
     private static DynamicStarChartIconData GetShipIcon(Vector2 normalizedPosition, Utilities.Axis axis2)
     {
+        var heading = InventoryDataManager.PlayerRotation * Vector3.forward;
+        var zRotationDeg = ShipDataTable.Get(InventoryDataManager.EquippedShipReference).RotateIconOnMap ?
+            Mathf.Atan2(axis2 == Utilities.Axis.Y ? heading.y : heading.z, heading.x) * Mathf.Rad2Deg : 0f;
         var ownIcon = new DynamicStarChartIconData(Utilities.ItemSpriteFromIconRef(InventoryDataManager.EquippedShipReference),
             Utilities.ItemSpriteFromIconRef(InventoryDataManager.EquippedShipReference),
             new Color(1, 1, 1, 0.9f), Vector3.one * 0.7f, Vector3.one * 0.7f, false,
-            normalizedPosition);
+            normalizedPosition, zRotationDeg, null, null);
         return ownIcon;
     }
 }

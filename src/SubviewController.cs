@@ -78,7 +78,7 @@ public class SubviewController : MonoBehaviour
     // Level Up //
     public void ShowLevelUpModal() {
         AudioManager.Instance.PlaySFX(SFX.LevelUp);
-        ShowSubView(levelUpModal, new LevelUpModalData(InventoryDataManager.Level));
+        ShowSubView(levelUpModal, new LevelUpModalData(InventoryDataManager.Level, DesignConstants.HARD_CURRENCY_REWARD_FOR_LEVEL_UP));
     }
 
     public void CloseLevelUpModal() {

@@ -248,7 +248,7 @@ public static class Utilities
         return Resources.Load<Sprite>("Currencies/cargo_hold");
     }
 
-    public static void AttachCallbackToEventTrigger(GameObject objWithTrigger, EventTriggerType triggerType, UnityAction callback)
+    public static void AttachCallbackToEventTrigger(this GameObject objWithTrigger, EventTriggerType triggerType, UnityAction callback)
     {
         // Only entries already present for the trigger type are replaced; the EventTrigger
         // component must exist or this throws.

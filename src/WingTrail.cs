@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Draws a two-point line behind the ship while the ship is in an atmosphere. It must be told it is

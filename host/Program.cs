@@ -1,0 +1,1 @@
+namespace StarlaneHost { public static class Program { public static void Main(string[] args) { } } }
