@@ -89,6 +89,10 @@ namespace UnityEngine
             PlayerPrefs.Reload();
         }
 
+        /// <summary>The scene's top-level objects, in the order they were made.</summary>
+        public static List<GameObject> Roots() { return objects.Where(go => go.transform.parent == null).ToList(); }
+        public static List<Component> ComponentsOf(GameObject go) { return go.components.Where(c => !c.destroyed).ToList(); }
+
         // ---- the device ----------------------------------------------------------------------------
 
         public static void PressKey(string name) { keysNext.Add(name.ToLowerInvariant()); }
