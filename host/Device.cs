@@ -126,7 +126,8 @@ namespace StarlaneHost
             }
         }
 
-        public void Key(string name) { Engine.PressKey(name); Frames(1); }
+        /// <summary>A key pressed for one frame and let go the next.</summary>
+        public void Key(string name) { Engine.PressKey(name); Frames(2); }
 
         public void Pause()
         {

@@ -23,6 +23,7 @@ namespace StarlaneHost
         public static GameObject Obj(string name, Transform parent = null, bool active = true)
         {
             var go = new GameObject(name);
+            if (parent is RectTransform) go.AddComponent<RectTransform>();
             if (parent != null) go.transform.SetParent(parent, false);
             if (!active) go.SetActive(false);
             return go;

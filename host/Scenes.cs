@@ -78,7 +78,12 @@ namespace StarlaneHost
             Set(view, "clearDataButton", Button("ClearDataButton", view.transform, "CLEAR DATA"));
             Button("ResetButton", view.transform, "RESET TO DEFAULTS", view, "ResetToDefaults");
             foreach (var name in new[] { "enableMusic", "enableSFX", "invertY" })
-                Set(view, name, Fill(Add<Switch>(name, view.transform)));
+            {
+                var toggle = Add<Switch>(name, view.transform);
+                Set(toggle, "onImage", Label("On", toggle.transform, "ON").gameObject);
+                Set(toggle, "offImage", Label("Off", toggle.transform, "OFF").gameObject);
+                Set(view, name, Fill(toggle));
+            }
             var picker = Add<ValuePicker>("lookSensitivity", view.transform);
             Set(picker, "incrButton", HoldButton("IncrButton", picker.transform, "+"));
             Set(picker, "decrButton", HoldButton("DecrButton", picker.transform, "-"));

@@ -25,3 +25,19 @@ public abstract class GameTest : IDisposable
         File.Delete(prefsFile);
     }
 }
+
+public abstract class HostTest : GameTest
+{
+    protected StarlaneHost.Device Device;
+
+    protected HostTest() { Device = StarlaneHost.Device.Boot(); }
+
+    /// <summary>Closes the app and opens it again on the same save file.</summary>
+    protected void Restart()
+    {
+        Engine.Reset();
+        Device = StarlaneHost.Device.Boot();
+    }
+
+    protected string Screen() { return Device.Screen(); }
+}

@@ -83,7 +83,7 @@ namespace UnityEngine
             Store[key] = value;
             var lines = new List<string>();
             foreach (var pair in Store) lines.Add(Escape(pair.Key) + "\t" + Escape(pair.Value));
-            File.WriteAllLines(FilePath, lines, Encoding.UTF8);
+            File.WriteAllLines(FilePath, lines, new UTF8Encoding(false));
         }
 
         static string Get(string key, char type) { return Store.TryGetValue(key, out var v) && v.Length > 0 && v[0] == type ? v.Substring(1) : null; }
