@@ -83,8 +83,9 @@ namespace StarlaneHost
             Engine.Pointer(go, EventTriggerType.PointerDown);
             Engine.Pointer(go, EventTriggerType.PointerUp);
             bool clicked = Engine.Click(go);
-            Engine.Pointer(go, EventTriggerType.PointerExit);
+            Engine.MouseClick();
             Frames(1);
+            if (go != null) Engine.Pointer(go, EventTriggerType.PointerExit);
             return clicked;
         }
 

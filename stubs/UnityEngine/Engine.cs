@@ -134,6 +134,7 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             if (pendingScene != null) LoadPendingScene();
+            PlaceOverlayCanvases();
             frame++;
             keysDown.Clear(); keysDown.UnionWith(keysNext); keysNext.Clear();
             mouseDown = mouseNext; mouseNext = false;
@@ -158,6 +159,18 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.live && mb.started) Call(mb, "LateUpdate");
             RunCoroutines(true);
             ProcessDestroys();
+        }
+
+        /// <summary>A top-level canvas covers the screen: its position is the screen's centre, in pixels.</summary>
+        static void PlaceOverlayCanvases()
+        {
+            foreach (var go in objects)
+                if (go.transform.parent == null && go.GetComponent<Canvas>() != null)
+                {
+                    go.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+                    go.transform.rotation = Quaternion.identity;
+                    go.transform.localScale = Vector3.one;
+                }
         }
 
         static List<MonoBehaviour> Behaviours()
