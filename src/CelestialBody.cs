@@ -236,10 +236,10 @@ public class CelestialBody : MonoBehaviour {
 	}
 
 	public void HideTargetDiamond() {
-		// Destroy on the component leaves its GameObject in place; the reference stays non-null
-		// until Unity finishes destroying it.
+		// The reference turns null once Unity finishes destroying it, so a new diamond is made
+		// only after the old one is gone.
 		if (this.targetDiamond != null) {
-			Destroy(this.targetDiamond);
+			Destroy(this.targetDiamond.gameObject);
 		}
 		this.hideTargetDiamond = true;
 	}
