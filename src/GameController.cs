@@ -235,10 +235,10 @@ public class GameController : MonoBehaviour
         ScreenUIHeight = canvasScalerManager.ActualHeight;
 
         // Order matters: the cache is built before anything reads bodies, inventory loads before
-        // the starting-ship check, and the FTUE state loads last because setting it uses the cache
-        // and the UI.
+        // the starting-ship check, the FTUE state loads after them because setting it uses the
+        // cache and the UI, and achievements load after the FTUE state because replaying the saved
+        // supporting lists drops every entry while the tutorial reads as not done.
         SettingsDataStore.Load();
-        SaveDataStore.LoadAchievements();
         subviewController.Initialize();
 
         cache = new GameControllerCache();
@@ -257,6 +257,7 @@ public class GameController : MonoBehaviour
 
         SaveDataStore.LoadCurrentShip();
         SaveDataStore.LoadFTUEState();
+        SaveDataStore.LoadAchievements();
 
         AudioManager.Instance.SetBaseSoundtrackLayers(new Music[] { Music.Space1, Music.Space2 });
 
