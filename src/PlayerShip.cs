@@ -394,13 +394,14 @@ public class PlayerShip : MonoBehaviour {
     ShipData = ShipDataTable.Get(InventoryDataManager.EquippedShipReference);
 
     brakeDragMultiplier = ShipData.GetPlayerBrakeDragMultiplier();
+    thrustersInitialized = false;
     SetThrusterType(thrusterType);
     UpdateShipGeometry();
   }
 
   /// <summary>
-  /// Returns early when the gear has not changed, but only once the thrusters have been set up
-  /// once. That lets UpdateShipData reapply the current gear after the ship multiplier changes.
+  /// Returns early when the gear has not changed, but only once the thrusters have been set up.
+  /// UpdateShipData clears that flag, so the current gear is reapplied after the ship changes.
   /// </summary>
   public void SetThrusterType(ThrusterType thrusterType) {
     if (this.thrusterType == thrusterType && thrustersInitialized) {

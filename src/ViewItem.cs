@@ -133,6 +133,7 @@ public class ViewItem : MonoBehaviour
 		SetOwnedDescription();
 
 		icon.sprite = Utilities.ItemSpriteFromIconRef(inventoryItem.IconRef);
+		InitializeItemTypeIcon(inventoryItem.Type, inventoryItem.Rarity);
 		if(this.inventoryItem.Type == ItemType.Ship && classIcon != null)
 		{
 			classIcon.gameObject.SetActive(true);
@@ -222,6 +223,7 @@ public class ViewItem : MonoBehaviour
 		disabledActionButtonOverlay.gameObject.SetActive(!PlayerCanAffordToBuy);
 		
 		icon.sprite = Utilities.ItemSpriteFromIconRef(this.itemForSale.IconRef);
+		InitializeItemTypeIcon(this.itemForSale.Type, this.itemForSale.Rarity);
 		if(this.itemForSale.Type == ItemType.Ship && classIcon != null)
 		{
 			classIcon.sprite = ShipDataTable.Get(this.itemForSale.IconRef).Class.Icon();
@@ -275,6 +277,7 @@ public class ViewItem : MonoBehaviour
 		disabledActionButtonOverlay.gameObject.SetActive(!PlayerHasEnoughToSell);
 		
 		icon.sprite = Utilities.ItemSpriteFromIconRef(itemForBuy.IconRef);
+		InitializeItemTypeIcon(ItemType.Commodity, itemToBuy.Rarity);
 		classIcon.gameObject.SetActive(false);
 	}
 
@@ -301,6 +304,7 @@ public class ViewItem : MonoBehaviour
 		
 		SetStoreElementsActive(true);
 		this.classIcon.gameObject.SetActive(false);
+		this.itemTypeIcon.gameObject.SetActive(false);
 		this.enchantIdleAnimation.SetActive(true);
 		this.onEnchantAnimation.SetActive(false);
 
