@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using StarlaneHost;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,16 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
         Engine.Reset();
         Engine.Output = line => Log.Add(line);
+    }
+
+    /// <summary>Without a scene: a GameController whose tutorial stands at the given step (saving and achievements read it).</summary>
+    protected static FTUEController Tutorial(FTUEState state)
+    {
+        var game = new GameObject("GameController").AddComponent<GameController>();
+        var ftue = game.gameObject.AddComponent<FTUEController>();
+        SceneKit.Set(ftue, "currentState", state);
+        SceneKit.Set(game, "ftueController", ftue);
+        return ftue;
     }
 
     public void Dispose()
