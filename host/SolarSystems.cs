@@ -516,7 +516,12 @@ namespace StarlaneHost
             Set(view, "localChartButton", Tab("LocalTab", content, "LOCAL"));
             Set(view, "systemChartButton", Tab("SystemTab", content, "SYSTEM"));
             Set(view, "galaxyChartButton", Tab("GalaxyTab", content, "GALAXY"));
-            var iconPrefab = Engine.Prefab(Fill(Add<DynamicStarChartIcon>("ChartIcon")));
+            var iconPrefab = Add<DynamicStarChartIcon>("ChartIcon");
+            var iconButton = Button("IconButton", iconPrefab.transform, "");
+            Set(iconPrefab, "iconButton", iconButton);
+            Set(iconPrefab, "icon", iconButton.GetComponent<Image>());
+            Set(iconPrefab, "largeButton", Button("LargeButton", iconPrefab.transform, ""));
+            Engine.Prefab(Fill(iconPrefab));
             foreach (var chartName in new[] { "localChart", "systemChart" })
             {
                 var chart = Add<DynamicStarChart>(chartName, content, false);
@@ -532,7 +537,12 @@ namespace StarlaneHost
                 Engine.AddClip(animator, "ToSideView", "Axis@SideView", 0.3f, null);
                 Set(toggle, "animator", animator);
                 Set(chart, "axisToggleButton", toggle);
-                Set(chart, "infoPane", Add<DynamicChartInfoPane>("InfoPane", chart.transform, false));
+                var infoPane = Add<DynamicChartInfoPane>("InfoPane", chart.transform, false);
+                Set(infoPane, "targetName", Label("Name", infoPane.transform, ""));
+                Set(infoPane, "targetDescription", Label("Description", infoPane.transform, ""));
+                Set(infoPane, "targetButton", Button("TargetButton", infoPane.transform, "TARGET"));
+                Set(infoPane, "autopilotButton", Button("AutopilotButton", infoPane.transform, "AUTOPILOT"));
+                Set(chart, "infoPane", infoPane);
                 Set(view, chartName, chart);
             }
             var galaxy = Add<GalaxyStarChart>("galaxyChart", content, false);

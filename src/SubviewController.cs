@@ -101,7 +101,11 @@ public class SubviewController : MonoBehaviour
         ShowSubView(backButtonModal, new ConfirmationModalData(
             "QUIT?",
             "Save and exit to the title screen?",
-            () => SaveAndExitToTitle(),
+            () => {
+                // As the menu's save and exit: the close schedules the save, the exit follows it.
+                CloseSubView(backButtonModal, false, true);
+                this.OnEndOfFrame(() => SaveAndExitToTitle(), 3);
+            },
             () => CloseBackButtonModal()
         ));
     }
