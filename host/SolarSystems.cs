@@ -33,11 +33,11 @@ namespace StarlaneHost
         // Size, interact distance, gravity distance (above interact x 12), top speed in airspace, gravity mass.
         static readonly Dictionary<Kind, float[]> Physical = new Dictionary<Kind, float[]>
         {
-            { Kind.Star, new[] { 40000f, 4000f, 60000f, 400f, 2000f } },
-            { Kind.Planet, new[] { 4000f, 400f, 6000f, 150f, 600f } },
-            { Kind.Uninhabited, new[] { 3000f, 300f, 4500f, 120f, 400f } },
-            { Kind.Moon, new[] { 800f, 80f, 1500f, 60f, 100f } },
-            { Kind.Artifact, new[] { 20f, 10f, 400f, 30f, 0f } },
+            { Kind.Star, new[] { 8000f, 800f, 20000f, 200f, 500f } },
+            { Kind.Planet, new[] { 400f, 40f, 1000f, 40f, 60f } },
+            { Kind.Uninhabited, new[] { 300f, 30f, 800f, 30f, 40f } },
+            { Kind.Moon, new[] { 100f, 10f, 300f, 15f, 10f } },
+            { Kind.Artifact, new[] { 4f, 2f, 100f, 8f, 0f } },
         };
 
         // The new game's ship starts at DesignConstants.INITIAL_POSITION facing about (0.96, 0, 0.28): Taranis lies 60 000 ahead.
@@ -45,7 +45,7 @@ namespace StarlaneHost
         {
             new Body("Gemini A", Kind.Star, 0, 0, 0),
             new Body("Taranis", Kind.Planet, 1040518, 0, -605682, typeof(TaranisTrader), Music.Taranis, description: "A desert planet where traders gather.\nIts moon [Kipu] is rich in moon rocks."),
-            new Body("Kipu", Kind.Moon, 8000, 0, 6000, typeof(GenericMoonTrader), planet: "Taranis", description: "A dusty moon circling [Taranis]."),
+            new Body("Kipu", Kind.Moon, 2000, 0, 1500, typeof(GenericMoonTrader), planet: "Taranis", description: "A dusty moon circling [Taranis]."),
             new Body("Old Satellite", Kind.Artifact, 1010000, 1000, -640000, typeof(DecommissionedSatelliteTrader)),
             new Body("Sylvanus", Kind.Planet, 800000, 20000, -300000, typeof(SylvanusTrader)),
             new Body("Eshu", Kind.Uninhabited, 1200000, -10000, -900000, music: Music.Abandoned),
@@ -69,7 +69,7 @@ namespace StarlaneHost
         {
             new Body("Uorosar", Kind.Star, 1500000, 0, 0),
             new Body("Lucina", Kind.Planet, 3360000, 260000, 30000, typeof(LucinaTrader), Music.Jojura),
-            new Body("Nyx", Kind.Moon, 9000, 0, -5000, typeof(NyxTrader), planet: "Lucina", description: "A watchful moon of [Lucina]."),
+            new Body("Nyx", Kind.Moon, 1800, 0, -1000, typeof(NyxTrader), planet: "Lucina", description: "A watchful moon of [Lucina]."),
             new Body("Nasflora", Kind.Planet, 3000000, 200000, -250000, typeof(NasfloraTrader), Music.Oceanis),
             new Body("Eos", Kind.Planet, 2800000, 300000, 200000, typeof(EosTrader), Music.Ori),
         };
@@ -370,6 +370,7 @@ namespace StarlaneHost
             Set(trade, "enchantButton", Tab("EnchantTab", enchantTabs.transform, "ENCHANT"));
             Set(trade, "scavengeTabOutline", Label("ScavengeTab", t, "SCAVENGE").gameObject);
             ItemLists(trade, t, 2, 3);
+            Set(subviews, "tradeView", trade);
 
             var inventory = View<InventoryView>("InventoryView", ui);
             Pages(inventory, subviews, "CloseInventoryView");
@@ -638,7 +639,7 @@ namespace StarlaneHost
                     Set(body, "hasParticleAtmosphere", true);
                     Set(body, "showShipWingTrailsInAtmosphere", true);
                     Set(body, "atmosphereColor", color);
-                    Set(body, "atmosphereDrag", 0.5f);
+                    Set(body, "atmosphereDrag", 0.1f);
                     Set(body, "disableIonDriveInAtmosphere", true);
                     var atmosphere = Add<Renderer>("Atmosphere", geometry.transform);
                     atmosphere.material = new Material();
