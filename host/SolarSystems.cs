@@ -154,7 +154,7 @@ namespace StarlaneHost
         static GameController GameUI()
         {
             var canvas = Add<Canvas>("GameCanvas");
-            ((RectTransform)canvas.gameObject.AddComponent<RectTransform>()).sizeDelta = new Vector2(1920, 1080);
+            canvas.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
             var ui = canvas.transform;
             var scaler = canvas.gameObject.AddComponent<CanvasScalerManager>();
             var game = Add<GameController>("GameController", ui);
@@ -186,7 +186,7 @@ namespace StarlaneHost
             var gearContainer = Obj("GearDiagramContainer", hud.transform);
             var gears = Add<GearDiagram>("GearDiagram", gearContainer.transform);
             Set(gears, "gearText", Label("Gear", gears.transform, ""));
-            Set(gears, "handlePositions", Enumerable.Range(0, 4).Select(i => (RectTransform)Obj("Gear" + i, gears.transform).AddComponent<RectTransform>()).ToList());
+            Set(gears, "handlePositions", Enumerable.Range(0, 4).Select(i => Obj("Gear" + i, gears.transform).AddComponent<RectTransform>()).ToList());
             Set(gears, "gearColors", new List<Color> { Color.white, Color.green, Color.blue, new Color(1, 0, 0.9f) });
             Set(gears, "gearButtonSprites", Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("UI/gear" + i)).ToList());
             Set(game, "gearDiagram", gears);
@@ -292,7 +292,7 @@ namespace StarlaneHost
             Set(cancelled, "animator", Animator(cancelled.gameObject, null, "TargetCancelled@Show", 1.5f, "Hide"));
             Set(controls, "targetCancelledTextAnimator", cancelled);
             var joystick = Add<TouchJoystick>("TouchJoystick", controls.transform);
-            ((RectTransform)joystick.gameObject.AddComponent<RectTransform>()).sizeDelta = new Vector2(300, 300);
+            joystick.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(300, 300);
             Trigger(joystick.gameObject, EventTriggerType.PointerDown, EventTriggerType.PointerUp);
             Set(controls, "touchJoystick", Fill(joystick));
             Set(controls, "thrustPos", Holdable("ThrustButton", controls.transform, "THRUST"));
@@ -528,7 +528,7 @@ namespace StarlaneHost
                 var chart = Add<DynamicStarChart>(chartName, content, false);
                 Set(chart, "dynamicIconPrefab", iconPrefab);
                 var icons = Obj("Icons", chart.transform).AddComponent<RectTransform>();
-                ((RectTransform)icons).sizeDelta = new Vector2(800, 800);
+                icons.sizeDelta = new Vector2(800, 800);
                 Set(chart, "iconsContainer", icons);
                 Set(chart, "chartTitleText", Label("Title", chart.transform, ""));
                 var toggleButton = Button("AxisToggle", chart.transform, "AXIS");
