@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,4 +52,15 @@ public abstract class HostTest : GameTest
     }
 
     protected string Screen() { return Device.Screen(); }
+
+    /// <summary>START (or RESUME) on the title, then the tutorial's pages closed.</summary>
+    protected void EnterAndCloseWelcome()
+    {
+        Device.Tap("StartButton");
+        Device.Wait(3);
+        while (Device.Find("FTUEView") != null) Device.Tap("FTUEView/Content/ContinueButton");
+        Device.Wait(1);
+    }
+
+    protected static string Messages() { return string.Join("|", UnityEngine.Object.FindObjectsOfType<UIMessage>().Select(m => m.GetComponent<UnityEngine.UI.Text>().text)); }
 }
