@@ -19,12 +19,18 @@ namespace StarlaneHost
 
         static partial void RegisterSolarSystems();
 
-        /// <summary>The audio manager every scene holds, one audio source for each sound.</summary>
+        /// <summary>The audio manager every scene holds, one audio source for each sound: music and the thrust loop loop, effects play once.</summary>
         static AudioManager Audio()
         {
             var audio = Add<AudioManager>("AudioManager");
             foreach (var f in typeof(AudioManager).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-                if (f.FieldType == typeof(AudioSource)) f.SetValue(audio, Add<AudioSource>(f.Name, audio.transform));
+                if (f.FieldType == typeof(AudioSource))
+                {
+                    var source = Add<AudioSource>(f.Name, audio.transform);
+                    source.loop = f.Name.EndsWith("Music") || f.Name == "thrustLoop";
+                    source.clip = AudioClip.Create(f.Name, 44100 * (source.loop ? 120 : 2), 2, 44100, false);
+                    f.SetValue(audio, source);
+                }
             return audio;
         }
 

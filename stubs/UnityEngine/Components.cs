@@ -99,13 +99,27 @@ namespace UnityEngine
         }
     }
 
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
+
+    /// <summary>A source stops by itself once its clip has played through, unless it loops (without a clip: when stopped).</summary>
     public class AudioSource : Behaviour
     {
+        bool playing;
+        float startedAt;
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length); } }
+        public void Play() { playing = true; startedAt = Time.time; }
+        public void Stop() { playing = false; }
     }
 
     public enum ParticleSystemSimulationSpace { Local, World }
@@ -155,6 +169,8 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[0];
         public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+        public int positionCount { get { return positions.Length; } }
+        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class Light : Behaviour { }
