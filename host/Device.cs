@@ -35,7 +35,7 @@ namespace StarlaneHost
 
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-        /// <summary>Each active text with its path, and each active, interactable button numbered.</summary>
+        /// <summary>Each active text with its path, each bar's value, each playing sound with its volume, and each active, interactable button numbered.</summary>
         public string Screen(string under = null)
         {
             numbered.Clear();
@@ -58,6 +58,10 @@ namespace StarlaneHost
             }
             var text = t.gameObject.GetComponent<Text>();
             if (!insideButton && text != null && text.enabled && text.text != "") sb.AppendLine("    " + Path(t) + ": " + text.text);
+            var slider = t.gameObject.GetComponent<Slider>();
+            if (slider != null) sb.AppendLine("    " + Path(t) + ": bar " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            var audio = t.gameObject.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying) sb.AppendLine("    " + Path(t) + ": playing, volume " + audio.volume.ToString("0.00", CultureInfo.InvariantCulture));
             foreach (Transform child in t) Describe(child, sb, insideButton);
         }
 
