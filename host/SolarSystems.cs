@@ -111,7 +111,13 @@ namespace StarlaneHost
                 engine.transform.localPosition = new Vector3(0, 0, 1.5f);
                 Set(ship, "ShipGeometry" + model, model3d);
                 Set(ship, "ShipGeometry" + model + "Engine", engine);
-                Set(ship, "ShipGeometry" + model + "WingTrails", new[] { "Left", "Right" }.Select(side => Fill(Add<WingTrail>("WingTrail" + side, model3d.transform))).ToList());
+                Set(ship, "ShipGeometry" + model + "WingTrails", new[] { "Left", "Right" }.Select(side =>
+                {
+                    var wingTrail = Add<WingTrail>("WingTrail" + side, model3d.transform);
+                    Set(wingTrail, "maxLength", 4f);
+                    Set(wingTrail, "scaleUpTime", 1f);
+                    return Fill(wingTrail);
+                }).ToList());
             }
             foreach (var gear in new[] { "reg", "power", "subWarp", "warp" })
             {
@@ -124,7 +130,9 @@ namespace StarlaneHost
                 Set(trail, "topSpeed", 100f);
                 Set(ship, gear + "Trail", trail);
             }
-            Set(ship, "dustParticleSystem", Add<ParticleSystem>("DustParticles", go.transform));
+            var dust = Add<ParticleSystem>("DustParticles", go.transform);
+            dust.simulationSpace = ParticleSystemSimulationSpace.World;
+            Set(ship, "dustParticleSystem", dust);
 
             var gimbalContainer = Obj("CameraGimbalContainer", go.transform);
             var gimbal = Add<CameraGimbal>("CameraGimbal", gimbalContainer.transform);
@@ -397,7 +405,14 @@ namespace StarlaneHost
                 var entry = Add<ViewAchievement>("Achievement" + i, list.transform);
                 Set(entry, "nameText", Label("Name", entry.transform, ""));
                 Set(entry, "descriptionText", Label("Description", entry.transform, ""));
-                var focus = Obj("Focus", entry.transform, false);
+                var progression = Obj("Progression", entry.transform);
+                Set(entry, "progressionSliderContainer", progression);
+                Set(entry, "progressionText", Label("Text", progression.transform, ""));
+                Set(entry, "progressionSlider", Add<Slider>("Bar", progression.transform));
+                Set(entry, "lockedOverlay", Label("Locked", entry.transform, "LOCKED").gameObject);
+                Set(entry, "completedIcon", Label("Completed", entry.transform, "COMPLETED").gameObject);
+                var focus = Label("Focus", entry.transform, "FOCUS").gameObject;
+                focus.SetActive(false);
                 Set(entry, "focusGraphic", focus);
                 Set(entry, "focusGraphicAnimator", Animator(focus, null, "AchievementViewFocus@Focus", 1.5f, null));
                 return entry;
@@ -408,9 +423,10 @@ namespace StarlaneHost
             Button("CloseButton", Content(help), "CLOSE", subviews, "CloseHelpView");
             foreach (var page in new[] { "movement", "movement2", "movementLanding", "movementTrading", "movementShipsAndExploration" })
             {
-                var button = Button(page + "Button", Content(help), page == "movement" ? "MOVEMENT" : page.Substring(8).ToUpper());
+                var button = Button(page + "Button", Content(help), page == "movement" ? "MOVEMENT" : page == "movement2" ? "MOVEMENT 2" : page.Substring(8).ToUpper());
                 var tab = button.gameObject.AddComponent<SimpleTabButton>();
                 Set(tab, "button", button);
+                Set(tab, "selectedLook", Label("Selected", button.transform, "(SELECTED)").gameObject);
                 Set(help, page + "Button", tab);
                 Set(help, page + "Page", Label(page + "Page", Content(help), "Help: " + page).gameObject);
             }
