@@ -607,6 +607,8 @@ namespace StarlaneHost
             var containers = new Dictionary<string, GameObject>();
             var star = table.First(b => b.Kind == Kind.Star);
             GameObject starObject = null;
+            // One always-active root: the floating origin moves root objects only, and the tutorial deactivates bodies.
+            var root = Obj("Bodies").transform;
             foreach (var b in table)
             {
                 GameObject go;
@@ -617,14 +619,14 @@ namespace StarlaneHost
                 }
                 else if (b.Kind == Kind.Planet || b.Kind == Kind.Uninhabited)
                 {
-                    var container = Obj(b.Name + " Locality");
+                    var container = Obj(b.Name + " Locality", root);
                     container.transform.position = b.Position;
                     containers[b.Name] = container;
                     go = Obj(b.Name, container.transform);
                 }
                 else
                 {
-                    go = Obj(b.Name);
+                    go = Obj(b.Name, root);
                     go.transform.position = b.Position;
                 }
                 var p = Physical[b.Kind];
