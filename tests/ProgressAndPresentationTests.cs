@@ -31,7 +31,8 @@ public class ProgressAndPresentationTests : HostTest
         Assert.Equal(0, AchievementDataManager.GetProgress("interstellar_jump").AchievementProgress);
         Assert.DoesNotContain(Log, line => line.Contains("AchievementComplete"));
 
-        // The same save once the tutorial is done: the Wreckage completes three achievements at once.
+        // The same save once the tutorial is done (the position again: the first visit's save came before the ship was placed).
+        // The Wreckage completes three achievements at once.
         PlayerPrefs.SetString("ftue_state", "Done");
         Saved("SolarSystem2", 4460000, 500, -15060);
         Restart();
