@@ -79,7 +79,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene load and input and starts time again, for a fresh start in one process.</summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); kept.Clear(); pendingDestroy.Clear(); resources.Clear(); placeholders.Clear();
             sceneBuilders.Clear();
             pendingScene = null; activeScene = ""; frame = 0; fixedAccumulator = 0;
