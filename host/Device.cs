@@ -15,6 +15,7 @@ namespace StarlaneHost
     public class Device
     {
         readonly List<GameObject> numbered = new List<GameObject>();
+        readonly HashSet<Image> pictured = new HashSet<Image>();
         GameObject touched;
 
         /// <summary>Registers the game's scenes and resources and opens the first scene, Title.</summary>
@@ -35,10 +36,11 @@ namespace StarlaneHost
 
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-        /// <summary>Each active text with its path, and each active, interactable button numbered.</summary>
+        /// <summary>Each active text and picture with its path, and each active, interactable button numbered.</summary>
         public string Screen(string under = null)
         {
             numbered.Clear();
+            pictured.Clear();
             var sb = new StringBuilder();
             var roots = under == null ? Engine.Roots() : new List<GameObject> { Find(under) };
             foreach (var root in roots) if (root != null && root.activeInHierarchy) Describe(root.transform, sb, false);
@@ -53,12 +55,28 @@ namespace StarlaneHost
             {
                 numbered.Add(t.gameObject);
                 var label = string.Join(" ", t.gameObject.GetComponentsInChildren<Text>().Where(x => x.enabled && x.text != "").Select(x => x.text));
-                sb.AppendLine("[" + numbered.Count + "] " + Path(t) + (label == "" ? "" : "  \"" + label + "\""));
+                // A button without words shows the picture it is drawn with (a chart icon).
+                var picture = button.targetGraphic as Image;
+                var shown = label != "" ? "  \"" + label + "\"" : Shown(picture) && pictured.Add(picture) ? "  " + Picture(picture) : "";
+                sb.AppendLine("[" + numbered.Count + "] " + Path(t) + shown);
                 insideButton = true;
             }
             var text = t.gameObject.GetComponent<Text>();
             if (!insideButton && text != null && text.enabled && text.text != "") sb.AppendLine("    " + Path(t) + ": " + text.text);
+            var image = t.gameObject.GetComponent<Image>();
+            if (Shown(image) && !pictured.Contains(image)) sb.AppendLine("    " + Path(t) + ": " + Picture(image));
+            var animator = t.gameObject.GetComponent<Animator>();
+            if (animator != null && Engine.Playing(animator) != null) sb.AppendLine("    " + Path(t) + ": (playing " + Engine.Playing(animator).name + ")");
             foreach (Transform child in t) Describe(child, sb, insideButton);
+        }
+
+        /// <summary>Art is a placeholder sprite named after its path: the picture is that name and where it sits on the screen.</summary>
+        static bool Shown(Image image) { return image != null && image.enabled && image.gameObject.activeInHierarchy && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name); }
+
+        static string Picture(Image image)
+        {
+            var p = image.transform.position;
+            return "<" + image.sprite.name + "> at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")";
         }
 
         /// <summary>An active object by its number from the last screen, its path, or its name.</summary>

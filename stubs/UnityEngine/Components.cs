@@ -75,7 +75,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         internal List<AnimationClip> clips = new List<AnimationClip>();
-        [System.NonSerialized] AnimationClip playing;
+        [System.NonSerialized] internal AnimationClip playing;
         [System.NonSerialized] float elapsed;
         [System.NonSerialized] bool wasLive;
 

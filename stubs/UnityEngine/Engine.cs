@@ -70,6 +70,9 @@ namespace UnityEngine
             animator.clips.Add(new AnimationClip { name = clipName, length = length, trigger = trigger, eventName = eventName });
         }
 
+        /// <summary>The clip an active animator is playing now, or null.</summary>
+        public static AnimationClip Playing(Animator animator) { return animator.enabled && animator.gameObject.activeInHierarchy ? animator.playing : null; }
+
         /// <summary>A UnityEvent call that is part of the scene or prefab, so Instantiate points it at the clone.</summary>
         public static void Wire(Events.UnityEventBase unityEvent, Object target, string method, params object[] args)
         {
