@@ -518,10 +518,24 @@ namespace StarlaneHost
             Set(view, "systemChartButton", Tab("SystemTab", content, "SYSTEM"));
             Set(view, "galaxyChartButton", Tab("GalaxyTab", content, "GALAXY"));
             var iconPrefab = Add<DynamicStarChartIcon>("ChartIcon");
+            var largeButton = Button("LargeButton", iconPrefab.transform, "");
             var iconButton = Button("IconButton", iconPrefab.transform, "");
+            // The large button is a touch area round the icon, drawn by the icon itself.
+            largeButton.targetGraphic = iconButton.GetComponent<Image>();
+            Set(iconPrefab, "largeButton", largeButton);
             Set(iconPrefab, "iconButton", iconButton);
             Set(iconPrefab, "icon", iconButton.GetComponent<Image>());
-            Set(iconPrefab, "largeButton", Button("LargeButton", iconPrefab.transform, ""));
+            var selected = Obj("Selected", iconPrefab.transform);
+            Set(iconPrefab, "selectedIconContainer", selected);
+            Set(iconPrefab, "selectedIcon", Add<Image>("SelectedIcon", selected.transform));
+            Set(iconPrefab, "discoveredTargetSprite", Resources.Load<Sprite>("UI/chart-selected"));
+            Set(iconPrefab, "undiscoveredTargetSprite", Resources.Load<Sprite>("UI/chart-selected-undiscovered"));
+            var arrow = Add<FTUEWaypointArrow>("FTUEArrow", iconPrefab.transform);
+            Set(arrow, "showDuringState", new List<FTUEState> { FTUEState.GearsAndWarp, FTUEState.Landing });
+            var arrowImage = Add<Image>("Arrow", arrow.transform);
+            arrowImage.sprite = Resources.Load<Sprite>("UI/ftue-arrow");
+            Set(arrow, "arrow", arrowImage.gameObject);
+            Set(iconPrefab, "ftueArrow", arrow);
             Engine.Prefab(Fill(iconPrefab));
             foreach (var chartName in new[] { "localChart", "systemChart" })
             {
@@ -543,12 +557,16 @@ namespace StarlaneHost
                 Set(infoPane, "targetDescription", Label("Description", infoPane.transform, ""));
                 Set(infoPane, "targetButton", Button("TargetButton", infoPane.transform, "TARGET"));
                 Set(infoPane, "autopilotButton", Button("AutopilotButton", infoPane.transform, "AUTOPILOT"));
+                var unable = Obj("UnableToTarget", infoPane.transform);
+                Set(infoPane, "unableToTargetMessageContainer", unable);
+                Set(infoPane, "unableToTargetMessageText", Label("Message", unable.transform, ""));
                 Set(chart, "infoPane", infoPane);
                 Set(view, chartName, chart);
             }
             var galaxy = Add<GalaxyStarChart>("galaxyChart", content, false);
             var line = Add<StarChartDottedLine>("DottedLine", galaxy.transform, false);
             line.gameObject.AddComponent<RectTransform>();
+            line.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("UI/dotted-line");
             Set(line, "animator", Animator(line.gameObject, "Enter", "DottedLine@Enter", 0.5f, null));
             Set(galaxy, "dottedLine", line);
             Set(galaxy, "systems", new[] { "SolarSystem1", "SolarSystem2", "SolarSystem3" }.Select((system, i) =>
@@ -560,11 +578,29 @@ namespace StarlaneHost
                 Set(entry, "systemRef", system);
                 Set(entry, "button", button);
                 Set(entry, "shipIcon", Add<Image>("ShipIcon", entry.transform, false));
+                Set(entry, "selectedIcon", Add<Image>("SelectedIcon", entry.transform, false));
+                Set(entry, "discoveredTargetSprite", Resources.Load<Sprite>("UI/galaxy-selected"));
+                Set(entry, "undiscoveredTargetSprite", Resources.Load<Sprite>("UI/galaxy-selected-undiscovered"));
                 return entry;
             }).ToList());
+            Set(galaxy, "currentShipIcon", Add<Image>("CurrentShip", galaxy.transform));
+            Set(galaxy, "currentShipClassIcon", Add<Image>("CurrentShipClass", galaxy.transform));
             var pane = Add<GalaxyChartInfoPane>("GalaxyInfoPane", content, false);
             Set(pane, "systemName", Label("SystemName", pane.transform, ""));
-            Set(pane, "cooldownText", Label("Cooldown", pane.transform, ""));
+            Set(pane, "youAreHereContainer", Label("YouAreHere", pane.transform, "YOU ARE HERE").gameObject);
+            var requirements = Obj("Requirements", pane.transform);
+            Label("Text", requirements.transform, "SHIP CLASS REQUIRED");
+            Set(pane, "unlockRequirementsContainer", requirements);
+            Set(pane, "requiredClassIcon", Add<Image>("ClassIcon", requirements.transform));
+            foreach (var mark in new[] { "Warning", "Checkmark" })
+            {
+                var icon = Add<Image>(mark, requirements.transform);
+                icon.sprite = Resources.Load<Sprite>("UI/" + mark.ToLower());
+                Set(pane, "unlockRequirements" + mark + "Icon", icon.gameObject);
+            }
+            var cooldown = Obj("Cooldown", pane.transform);
+            Set(pane, "cooldownInfoContainer", cooldown);
+            Set(pane, "cooldownText", Label("Text", cooldown.transform, ""));
             var action = Button("ActionButton", pane.transform, "");
             Set(pane, "actionButton", action);
             Set(pane, "actionButtonWarpText", Label("Warp", action.transform, "WARP").gameObject);
