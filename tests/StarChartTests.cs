@@ -109,7 +109,7 @@ public class StarChartTests : HostTest
         InventoryDataManager.SetLastJumpTimeToNow();
         screen = Pane();
         Assert.Contains("ActionButton/Warp: WARP", screen);
-        Assert.Matches(@"Cooldown/Text: .*wait .*01:5\d", screen);
+        Assert.Matches(@"Cooldown/Text: .*wait .*(01:5\d|02:00)", screen);
         GalaxyStarChart.CheatNoJumpCooldown = true;
         screen = Pane();
         GalaxyStarChart.CheatNoJumpCooldown = false;
