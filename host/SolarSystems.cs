@@ -520,7 +520,7 @@ namespace StarlaneHost
             var iconPrefab = Add<DynamicStarChartIcon>("ChartIcon");
             var largeButton = Button("LargeButton", iconPrefab.transform, "");
             var iconButton = Button("IconButton", iconPrefab.transform, "");
-            // The large button is a touch area round the icon, drawn by the icon itself.
+            // The large button is a touch area round the icon, drawn by the icon itself (made first, so screen names the icon on its line).
             largeButton.targetGraphic = iconButton.GetComponent<Image>();
             Set(iconPrefab, "largeButton", largeButton);
             Set(iconPrefab, "iconButton", iconButton);
