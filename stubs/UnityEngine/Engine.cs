@@ -70,6 +70,9 @@ namespace UnityEngine
             animator.clips.Add(new AnimationClip { name = clipName, length = length, trigger = trigger, eventName = eventName });
         }
 
+        /// <summary>The clip an active animator is playing now, or null.</summary>
+        public static AnimationClip Playing(Animator animator) { return animator.enabled && animator.gameObject.activeInHierarchy ? animator.playing : null; }
+
         /// <summary>A UnityEvent call that is part of the scene or prefab, so Instantiate points it at the clone.</summary>
         public static void Wire(Events.UnityEventBase unityEvent, Object target, string method, params object[] args)
         {
@@ -79,7 +82,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene load and input and starts time again, for a fresh start in one process.</summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); kept.Clear(); pendingDestroy.Clear(); resources.Clear(); placeholders.Clear();
             sceneBuilders.Clear();
             pendingScene = null; activeScene = ""; frame = 0; fixedAccumulator = 0;
