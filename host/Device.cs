@@ -35,7 +35,7 @@ namespace StarlaneHost
 
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-        /// <summary>Each active text with its path, and each active, interactable button numbered.</summary>
+        /// <summary>Each active text with its path, each active image's sprite in brackets, and each active, interactable button numbered.</summary>
         public string Screen(string under = null)
         {
             numbered.Clear();
@@ -58,6 +58,8 @@ namespace StarlaneHost
             }
             var text = t.gameObject.GetComponent<Text>();
             if (!insideButton && text != null && text.enabled && text.text != "") sb.AppendLine("    " + Path(t) + ": " + text.text);
+            var image = t.gameObject.GetComponent<Image>();
+            if (!insideButton && button == null && image != null && image.enabled && !string.IsNullOrEmpty(image.sprite?.name)) sb.AppendLine("    " + Path(t) + ": (" + image.sprite.name + ")");
             foreach (Transform child in t) Describe(child, sb, insideButton);
         }
 
