@@ -352,8 +352,11 @@ namespace StarlaneHost
             Set(trade, "closeButtonObj", Button("CloseButton", t, "LEAVE", subviews, "CloseTradeView").gameObject);
             Set(trade, "menuButtonObj", Button("MenuButton", t, "MENU", subviews, "ShowMenuView").gameObject);
             Set(trade, "ftueHelpButton", Button("FTUEHelpButton", t, "?"));
-            foreach (var name in new[] { "nameText", "nameTextUninhabited", "descriptionTextUninhabited", "alignmentTextUninhabited", "descriptionText", "flavorText", "interactingText" })
+            foreach (var name in new[] { "nameText", "nameTextUninhabited", "descriptionTextUninhabited", "descriptionText", "flavorText", "interactingText" })
                 Set(trade, name, Label(char.ToUpper(name[0]) + name.Substring(1), t, ""));
+            // The alignment shows with the uninhabited layout's name.
+            Set(trade, "alignmentTextUninhabited", Label("AlignmentTextUninhabited", Get<Text>(trade, "nameTextUninhabited").transform, ""));
+            Set(trade, "flavorImage", Add<Image>("FlavorImage", t));
             Set(trade, "nothingToTrade", Label("NothingToTrade", t, "NOTHING TO TRADE").gameObject);
             var tradeCurrency = Obj("Currency", t);
             Currency("Credits", tradeCurrency.transform, CurrencyText.CurrencyType.SoftCurrencyWithLabel);
@@ -382,6 +385,8 @@ namespace StarlaneHost
             Set(equipment, "menuView", menu);
             foreach (var name in new[] { "equippedShipTitle", "equippedShipDescription", "equippedShipThrustMultiplier", "equippedShipBrakeMultiplier", "equippedShipCargoCapacity" })
                 Set(equipment, name, Label(char.ToUpper(name[0]) + name.Substring(1), Content(equipment), ""));
+            foreach (var name in new[] { "equippedShipIcon", "equippedShipClassIcon" })
+                Set(equipment, name, Add<Image>(char.ToUpper(name[0]) + name.Substring(1), Content(equipment)));
             Set(subviews, "equipmentView", equipment);
 
             var achievements = View<AchievementView>("AchievementView", ui);
@@ -473,15 +478,18 @@ namespace StarlaneHost
         static ViewItem Row(string name, Transform parent)
         {
             var row = Add<ViewItem>(name, parent);
-            foreach (var text in new[] { "nameText", "descriptionText", "quantityText", "priceText", "priceTextBuy", "priceTextEnchant" })
+            foreach (var text in new[] { "nameText", "descriptionText", "quantityText" })
                 Set(row, text, Label(char.ToUpper(text[0]) + text.Substring(1), row.transform, ""));
             Set(row, "incrButton", HoldButton("IncrButton", row.transform, "+"));
             Set(row, "decrButton", HoldButton("DecrButton", row.transform, "-"));
-            foreach (var button in new[] { "genericAndSellButton", "buyButton", "enchantButton" })
+            // Each action button holds its own price (or count) and its icon.
+            foreach (var (button, price) in new[] { ("genericAndSellButton", ""), ("buyButton", "Buy"), ("enchantButton", "Enchant") })
             {
-                var b = Button(char.ToUpper(button[0]) + button.Substring(1), row.transform, "");
+                var b = Button(char.ToUpper(button[0]) + button.Substring(1), row.transform, button == "enchantButton" ? "ENCHANT" : "");
                 Set(row, button, b);
                 if (button != "enchantButton") Set(row, button + "Text", LabelOf(b));
+                Set(row, "priceText" + price, Label("PriceText", b.transform, ""));
+                Set(row, "priceIcon" + price, Add<Image>("PriceIcon", b.transform));
             }
             return row;
         }
@@ -608,7 +616,8 @@ namespace StarlaneHost
                 }
                 else
                 {
-                    go = Obj(b.Name);
+                    // Under a root of its own that stays active, so the floating origin moves it while the tutorial hides it.
+                    go = Obj(b.Name, Obj(b.Name + " Locality").transform);
                     go.transform.position = b.Position;
                 }
                 var p = Physical[b.Kind];
