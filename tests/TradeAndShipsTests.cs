@@ -90,7 +90,8 @@ public class TradeAndShipsTests : HostTest
         StartAt("SolarSystem1", 1010000, 1000, -640003);
         Shows("NameText: OLD SATELLITE", "ScavengeTab: SCAVENGE");
         Device.Tap("ItemList0/Item0/BuyButton");
-        Assert.Equal((2648, 1, 1), (InventoryDataManager.Currency, InventoryDataManager.CargoCount - 6, SupportingAchievementDataManager.NumDifferentArtifactsLootedFrom));
+        Assert.Equal((2648, 1), (InventoryDataManager.Currency, InventoryDataManager.CargoCount - 6));
+        Assert.Contains("oldsatellite", SupportingAchievementDataManager.ArtifactsLootedFrom);
         Device.Tap("TradeView/Content/CloseButton");
         SaveAndExit();
 
@@ -111,7 +112,7 @@ public class TradeAndShipsTests : HostTest
         Shows("ItemList1/Item0/NameText: Scrap Metal");
         Device.Tap("ItemList1/Item0/GenericAndSellButton");
         Assert.True(InventoryDataManager.Currency > 2648);
-        Assert.Equal(1, SupportingAchievementDataManager.NumDifferentItemTypesSoldAtAProfit);
+        Assert.Contains("Scrap Metal", SupportingAchievementDataManager.ItemTypesSoldAtAProfit);
         Assert.Contains(Log, line => line.Contains("AchievementComplete") && line.Contains("first_sale"));
     }
 
