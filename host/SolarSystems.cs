@@ -26,7 +26,7 @@ namespace StarlaneHost
             public Body(string name, Kind kind, float x, float y, float z, Type trader = null, Music? music = null, string planet = null, string description = null)
             {
                 Name = name; Kind = kind; Position = new Vector3(x, y, z); Trader = trader; Music = music; Planet = planet;
-                Description = description ?? name + " is a " + kind.ToString().ToLower() + " of this system.";
+                Description = description ?? name + (kind == Kind.Star || kind == Kind.Planet || kind == Kind.Moon ? " is a " : " is an ") + kind.ToString().ToLower() + " of this system.";
             }
         }
 
