@@ -194,7 +194,10 @@ namespace StarlaneHost
             var speedometer = Add<Speedometer>("Speedometer", hud.transform);
             Set(speedometer, "speedText", Label("Speed", speedometer.transform, ""));
             Set(game, "speedometer", speedometer);
-            Set(game, "speedLimitIcon", Add<SpeedLimitIcon>("SpeedLimitIcon", hud.transform));
+            var speedLimit = Add<SpeedLimitIcon>("SpeedLimitIcon", hud.transform);
+            foreach (var (field, text) in new[] { ("atmosphereLimited", "ATMOSPHERE SPEED LIMIT"), ("limited", "SPEED LIMIT"), ("warpDisabled", "NO WARP") })
+                Set(speedLimit, field, Label(char.ToUpper(field[0]) + field.Substring(1), speedLimit.transform, text).gameObject);
+            Set(game, "speedLimitIcon", speedLimit);
             Set(game, "touchControls", TouchControls(hud.transform));
 
             var info = Add<FTUEInfoHUD>("FTUEInfoHUD", hud.transform, false);
@@ -227,7 +230,11 @@ namespace StarlaneHost
             Set(unlock, "animator", Animator(unlock.gameObject, null, "AchievementUnlockOverlay@Unlock", 4f, null));
             Set(achievements, "unlockMessage", unlock);
             Set(game, "achievementUnlockMessageController", achievements);
-            Set(game, "ftueWaypointUIController", Add<FTUEWaypointUIController>("FTUEWaypointUIController", ui));
+            var waypoint = Add<FTUEWaypointUIController>("FTUEWaypointUIController", ui);
+            var waypointArrow = Add<Text>("WaypointArrow", waypoint.transform, false);
+            waypointArrow.text = "->";
+            Set(waypoint, "uiArrow", waypointArrow.transform);
+            Set(game, "ftueWaypointUIController", waypoint);
 
             Subviews(subviews, ui);
             ExceptionList(ui);
@@ -261,11 +268,14 @@ namespace StarlaneHost
         static CelestialBodyTargetDiamond TargetDiamondPrefab()
         {
             var diamond = Add<CelestialBodyTargetDiamond>("TargetDiamond");
-            Set(diamond, "nameText", Label("Name", diamond.transform, ""));
+            var name = Label("Name", diamond.transform, "");
+            Set(diamond, "nameText", name);
             Set(diamond, "distanceText", Label("Distance", diamond.transform, ""));
-            Set(diamond, "autopilotButton", Button("AutopilotButton", diamond.transform, ""));
+            // Under the name: the autopilot button shows with the name, on the targeted diamond only.
+            Set(diamond, "autopilotButton", Button("AutopilotButton", name.transform, "AUTOPILOT"));
             var arrow = Add<FTUEWaypointArrow>("FTUEArrow", diamond.transform);
             Set(arrow, "showDuringState", new List<FTUEState> { FTUEState.GearsAndWarp, FTUEState.Landing });
+            Set(arrow, "arrow", Label("Arrow", arrow.transform, "V").gameObject);
             Set(diamond, "ftueArrow", Fill(arrow));
             return Engine.Prefab(Fill(diamond));
         }
@@ -589,7 +599,8 @@ namespace StarlaneHost
         {
             var made = new Dictionary<string, CelestialBody>();
             var containers = new Dictionary<string, GameObject>();
-            var star = table.First(b => b.Kind == Kind.Star);
+            // One active root for every body: the floating origin shifts only active roots, and the tutorial hides bodies.
+            var root = Obj("Bodies").transform;
             GameObject starObject = null;
             foreach (var b in table)
             {
@@ -601,14 +612,14 @@ namespace StarlaneHost
                 }
                 else if (b.Kind == Kind.Planet || b.Kind == Kind.Uninhabited)
                 {
-                    var container = Obj(b.Name + " Locality");
+                    var container = Obj(b.Name + " Locality", root);
                     container.transform.position = b.Position;
                     containers[b.Name] = container;
                     go = Obj(b.Name, container.transform);
                 }
                 else
                 {
-                    go = Obj(b.Name);
+                    go = Obj(b.Name, root);
                     go.transform.position = b.Position;
                 }
                 var p = Physical[b.Kind];
