@@ -56,6 +56,13 @@ namespace StarlaneHost
                 sb.AppendLine("[" + numbered.Count + "] " + Path(t) + (label == "" ? "" : "  \"" + label + "\""));
                 insideButton = true;
             }
+            else if (t.gameObject.GetComponent<IPointerEnterHandler>() != null)
+            {
+                // A tap target that is no button (a target diamond), shown where it is on screen, if it is.
+                if (t.position.x < 0 || t.position.x > UnityEngine.Screen.width || t.position.y < 0 || t.position.y > UnityEngine.Screen.height) return;
+                numbered.Add(t.gameObject);
+                sb.AppendLine("[" + numbered.Count + "] " + Path(t) + "  at " + Mathf.RoundToInt(t.position.x) + "," + Mathf.RoundToInt(t.position.y));
+            }
             var text = t.gameObject.GetComponent<Text>();
             if (!insideButton && text != null && text.enabled && text.text != "") sb.AppendLine("    " + Path(t) + ": " + text.text);
             foreach (Transform child in t) Describe(child, sb, insideButton);
@@ -82,7 +89,7 @@ namespace StarlaneHost
             Engine.Pointer(go, EventTriggerType.PointerEnter);
             Engine.Pointer(go, EventTriggerType.PointerDown);
             Engine.Pointer(go, EventTriggerType.PointerUp);
-            bool clicked = Engine.Click(go);
+            bool clicked = Engine.Click(go) || go.GetComponent<IPointerEnterHandler>() != null;
             Engine.MouseClick();
             Frames(1);
             if (go != null) Engine.Pointer(go, EventTriggerType.PointerExit);
