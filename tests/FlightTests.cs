@@ -8,6 +8,32 @@ public class FlightTests : HostTest
 {
     void Continue() { Device.Tap("FTUEView/Content/ContinueButton"); }
 
+    string Text(string path) { return Device.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+    string Gear() { Device.Tap("GearShiftButton"); return Text("GearDiagram/Gear"); }
+
+    static Vector3 Velocity { get { return PlayerShip.Instance.GetComponent<Rigidbody>().velocity; } }
+
+    static readonly Vector3 Taranis = new Vector3(1040518, 0, -605682);
+
+    /// <summary>A save after the tutorial, the ship at this distance below a body's centre, facing up at it.</summary>
+    void EnterBelow(Vector3 body, float distance)
+    {
+        PlayerPrefs.SetString("ftue_state", "Done");
+        PlayerPrefs.SetFloat("player_x", body.x);
+        PlayerPrefs.SetFloat("player_y", body.y - distance);
+        PlayerPrefs.SetFloat("player_z", body.z);
+        PlayerPrefs.SetFloat("player_r_x", -0.70710677f);
+        PlayerPrefs.SetFloat("player_r_y", 0);
+        PlayerPrefs.SetFloat("player_r_w", 0.70710677f);
+        Restart();
+        Device.Tap("StartButton");
+        Device.Wait(1);
+    }
+
+    /// <summary>Whether the ship moves toward Taranis.</summary>
+    bool Approaching() { return Vector3.Dot(Velocity, Device.Find("Taranis").transform.position - PlayerShip.Instance.transform.position) > 0; }
+
     /// <summary>Lets game time pass until the screen shows the text, at most the given seconds.</summary>
     bool WaitFor(string text, float seconds)
     {
@@ -72,5 +98,72 @@ public class FlightTests : HostTest
         Continue();
         Assert.True(GameController.Instance.FTUEController.FTUECompleted);
         Assert.Contains(Log, line => line.Contains("FTUECompleted"));
+    }
+
+    [Fact]
+    public void J07_flying_gears_speed_limits_warp_gravity_atmosphere_and_controls()
+    {
+        EnterBelow(Taranis, 700);
+        Assert.Contains("SpeedLimitIcon/Limited: SPEED LIMIT", Screen());
+        Assert.Contains("WARP DRIVE DISABLED", Messages());
+        Assert.True(Velocity.magnitude > 0 && Approaching());
+        Assert.Equal(new[] { "CRUISING THRUSTERS", "ION DRIVE", "DOCKING THRUSTERS", "CRUISING THRUSTERS" }, new[] { Gear(), Gear(), Gear(), Gear() });
+
+        Device.Hold("ThrustButton");
+        Assert.True(WaitFor("SpeedLimitIcon/AtmosphereLimited", 10));
+        Device.Release("ThrustButton");
+        Assert.Contains("ION DRIVE DISABLED", Messages());
+        Assert.Equal("DOCKING THRUSTERS", Gear());
+        float speed = Velocity.magnitude;
+        Device.Wait(1);
+        Assert.InRange(Velocity.magnitude, 0.1f, speed * 0.95f);
+        Device.Hold("BrakeButton");
+        Device.Wait(1);
+        Device.Release("BrakeButton");
+        Assert.True(Velocity.magnitude < 0.1f);
+
+        // Backing away: once clear of the atmosphere the ion drive takes over, and warp comes back beyond its distance.
+        Assert.Equal("CRUISING THRUSTERS", Gear());
+        Device.Hold("ReverseButton");
+        Device.Wait(1);
+        Assert.False(Approaching());
+        Assert.True(WaitFor("ION DRIVE ENABLED", 10));
+        Assert.Equal("ION DRIVE", Gear());
+        Assert.True(WaitFor("ENABLING <COLOR=#FF00E2>WARP DRIVE</COLOR> IN", 10));
+        Assert.Contains("SpeedLimitIcon/WarpDisabled: NO WARP", Screen());
+        Assert.True(WaitFor("WARP DRIVE ENABLED", 20));
+        Device.Release("ReverseButton");
+        Assert.Contains("SPEED: ", Text("Speedometer/Speed"));
+        Assert.Equal(new[] { "WARP DRIVE", "DOCKING THRUSTERS" }, new[] { Gear(), Gear() });
+
+        var shipUp = PlayerShip.Instance.transform.up;
+        Device.Hold("RollRightButton");
+        Device.Wait(0.5f);
+        Device.Release("RollRightButton");
+        Assert.True(Vector3.Angle(shipUp, PlayerShip.Instance.transform.up) > 10);
+
+        Device.Touch("PanArea", 200, 0);
+        Device.Release(null);
+        Device.Tap("LockCameraButton");
+        Device.Wait(0.5f);
+        Assert.Null(Device.Find("LockCameraButton"));
+
+        // The joystick pitches the ship; the invert-Y setting flips it; the speedometer follows the units setting.
+        float Pitch()
+        {
+            var up = PlayerShip.Instance.transform.up;
+            Device.Touch("TouchJoystick", 0, 100);
+            Device.Release(null);
+            return Vector3.Dot(PlayerShip.Instance.transform.forward, up);
+        }
+        float pitch = Pitch();
+        Device.Tap("MenuButton");
+        Device.Tap("SettingsButton");
+        Device.Tap("invertY/switchButton");
+        Device.Tap("units/button");
+        Device.Tap("SettingsView(Clone)/CloseButton");
+        Device.Tap("CloseButton");
+        Assert.True(pitch * Pitch() < 0);
+        Assert.Matches("SPEED: [0-9,]+(mi|ft)/s", Text("Speedometer/Speed"));
     }
 }
