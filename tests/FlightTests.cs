@@ -31,15 +31,25 @@ public class FlightTests : HostTest
         Device.Wait(1);
     }
 
+    /// <summary>Taps the diamond the screen shows for a body, by its number on the screen.</summary>
+    void TapDiamondOf(string body)
+    {
+        var diamond = Device.Find(body).GetComponent<CelestialBody>().TargetDiamond.gameObject;
+        int lines = Screen().Split('\n').Length;
+        Device.Tap(Enumerable.Range(1, lines).Select(n => n.ToString()).First(n => Device.Find(n) == diamond));
+    }
+
     /// <summary>Whether the ship moves toward Taranis.</summary>
     bool Approaching() { return Vector3.Dot(Velocity, Device.Find("Taranis").transform.position - PlayerShip.Instance.transform.position) > 0; }
 
-    /// <summary>Lets game time pass until the screen shows the text, at most the given seconds.</summary>
-    bool WaitFor(string text, float seconds)
+    /// <summary>Lets game time pass until the condition holds, at most the given seconds.</summary>
+    bool WaitUntil(System.Func<bool> condition, float seconds)
     {
-        for (float t = 0; t < seconds && !Screen().Contains(text); t += 0.5f) Device.Wait(0.5f);
-        return Screen().Contains(text);
+        for (float t = 0; t < seconds && !condition(); t += 0.5f) Device.Wait(0.5f);
+        return condition();
     }
+
+    bool WaitFor(string text, float seconds) { return WaitUntil(() => Screen().Contains(text), seconds); }
 
     [Fact]
     public void J06_tutorial_from_welcome_to_done()
@@ -165,5 +175,39 @@ public class FlightTests : HostTest
         Device.Tap("CloseButton");
         Assert.True(pitch * Pitch() < 0);
         Assert.Matches("SPEED: [0-9,]+(mi|ft)/s", Text("Speedometer/Speed"));
+    }
+
+    [Fact]
+    public void J08_diamonds_show_name_and_distance_the_autopilot_flies_there_and_stops_on_request()
+    {
+        PlayerPrefs.SetInt("taranisdiscovered", 1);
+        EnterBelow(Taranis, 5000);
+        Assert.DoesNotContain("TargetDiamond(Clone)/Name", Screen());
+        TapDiamondOf("Kipu");
+        var screen = Screen();
+        Assert.Contains("TargetDiamondsRegular/TargetDiamond(Clone)/Name: <COLOR=#FFA500>???</COLOR>", screen);
+        Assert.Matches("TargetDiamondsRegular/TargetDiamond\\(Clone\\)/Distance: [0-9,]+km", screen);
+        TapDiamondOf("Taranis");
+        screen = Screen();
+        Assert.Contains("TargetDiamondsStrong/TargetDiamond(Clone)/Name: <COLOR=#00B5FF>TARANIS</COLOR> (<COLOR=#00FF00>FRIENDLY</COLOR>)", screen);
+        Assert.DoesNotContain("TargetDiamondsRegular/TargetDiamond(Clone)/Name", screen);
+
+        Device.Tap("AutopilotButton");
+        Assert.Contains("AUTOPILOT ENABLED", Messages());
+        Device.Wait(2);
+        Device.Tap("DisableAutopilotButton");
+        Assert.Contains("AUTOPILOT DISABLED", Messages());
+        Assert.Null(Device.Find("DisableAutopilotButton"));
+        Device.Tap("AutopilotButton");
+        Assert.NotNull(Device.Find("DisableAutopilotButton"));
+        Assert.True(WaitUntil(() => Device.Find("DisableAutopilotButton") == null, 30));
+        Assert.Contains("SpeedLimitIcon/AtmosphereLimited", Screen());
+
+        Device.Touch("TouchJoystick", 100, 0);
+        Assert.Contains("TargetCancelledText/Text: TARGET CANCELLED", Screen());
+        Assert.DoesNotContain("TargetDiamond(Clone)/Name", Screen());
+        Device.Release(null);
+        Device.Wait(2);
+        Assert.DoesNotContain("TARGET CANCELLED", Screen());
     }
 }
