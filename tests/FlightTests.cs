@@ -16,20 +16,24 @@ public class FlightTests : HostTest
 
     static readonly Vector3 Taranis = new Vector3(1040518, 0, -605682);
 
-    /// <summary>A save after the tutorial, the ship at this distance below a body's centre, facing up at it.</summary>
-    void EnterBelow(Vector3 body, float distance)
+    /// <summary>A save after the tutorial with the ship here, opened.</summary>
+    void Enter(Vector3 position, Quaternion rotation)
     {
         PlayerPrefs.SetString("ftue_state", "Done");
-        PlayerPrefs.SetFloat("player_x", body.x);
-        PlayerPrefs.SetFloat("player_y", body.y - distance);
-        PlayerPrefs.SetFloat("player_z", body.z);
-        PlayerPrefs.SetFloat("player_r_x", -0.70710677f);
-        PlayerPrefs.SetFloat("player_r_y", 0);
-        PlayerPrefs.SetFloat("player_r_w", 0.70710677f);
+        PlayerPrefs.SetFloat("player_x", position.x);
+        PlayerPrefs.SetFloat("player_y", position.y);
+        PlayerPrefs.SetFloat("player_z", position.z);
+        PlayerPrefs.SetFloat("player_r_x", rotation.x);
+        PlayerPrefs.SetFloat("player_r_y", rotation.y);
+        PlayerPrefs.SetFloat("player_r_z", rotation.z);
+        PlayerPrefs.SetFloat("player_r_w", rotation.w);
         Restart();
         Device.Tap("StartButton");
         Device.Wait(1);
     }
+
+    /// <summary>The ship at this distance below a body's centre, facing up at it.</summary>
+    void EnterBelow(Vector3 body, float distance) { Enter(body - Vector3.up * distance, Quaternion.LookRotation(Vector3.up, -Vector3.forward)); }
 
     /// <summary>Taps the diamond the screen shows for a body, by its number on the screen.</summary>
     void TapDiamondOf(string body)
@@ -209,5 +213,36 @@ public class FlightTests : HostTest
         Device.Release(null);
         Device.Wait(2);
         Assert.DoesNotContain("TARGET CANCELLED", Screen());
+    }
+
+    [Fact]
+    public void J09_discovery_grants_xp_by_emphasis_once_levels_up_and_counts_the_achievements()
+    {
+        foreach (var body in new[] { "geminia", "taranis", "sylvanus", "eshu", "fortuna", "proximus", "delphin", "galeane" })
+            PlayerPrefs.SetInt(body + "discovered", 1);
+        PlayerPrefs.SetInt("xp", 1200);
+        // Kipu lies just beside the way to the old satellite, on the side away from Taranis' atmosphere.
+        Vector3 kipu = Taranis + new Vector3(2000, 0, 1500), satellite = new Vector3(1010000, 1000, -640000);
+        var away = (kipu - satellite).normalized;
+        var side = kipu - Taranis - away * Vector3.Dot(kipu - Taranis, away);
+        var at = kipu + away * 1000 + side.normalized * 300;
+        Enter(at, Quaternion.LookRotation(satellite - at));
+        TapDiamondOf("Old Satellite");
+        Device.Tap("AutopilotButton");
+
+        Assert.True(WaitFor("DiscoverMessage/Container/Name: KIPU", 15));
+        Assert.Contains("DiscoverMessage/Container/Reward: + <color=#FF00E2>500</color>XP", Screen());
+        Assert.True(WaitFor("LevelUpModal/", 10));
+        Assert.Contains("level </color><color=#FF00E2>2</color>!", Screen());
+        Device.Tap("LevelUpModal/Content/CloseButton");
+        Assert.Equal((2, 48, 25), (InventoryDataManager.Level, InventoryDataManager.XP, InventoryDataManager.HardCurrency));
+
+        Assert.True(WaitFor("DiscoverMessage/Container/Name: OLD SATELLITE", 60));
+        Assert.Contains("DiscoverMessage/Container/Reward: + <color=#FF00E2>400</color>XP", Screen());
+        Assert.Equal(448, InventoryDataManager.XP);
+        Assert.Equal(448, PlayerPrefs.GetInt("xp", 0));
+        Assert.True(PlayerPrefs.GetInt("kipudiscovered", 0) == 1 && PlayerPrefs.GetInt("oldsatellitediscovered", 0) == 1);
+        foreach (var achievement in new[] { "discovered_a_moon", "discovered_all_planets_ss1", "discovered_an_artifact", "discovered_everything_ss1" })
+            Assert.Single(Log, line => line.Contains("AchievementComplete") && line.Contains(achievement));
     }
 }
