@@ -3,21 +3,19 @@ using StarlaneHost;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The tutorial, flying, targeting and discovery (J6 to J9), played through the device.</summary>
-public class FlightTests : HostTest
+/// <summary>What the flight tests share: saves that open near a body, the gear shift, the ship's velocity.</summary>
+public abstract class FlightTest : HostTest
 {
-    void Continue() { Device.Tap("FTUEView/Content/ContinueButton"); }
+    protected static readonly Vector3 Taranis = new Vector3(1040518, 0, -605682);
 
-    string Text(string path) { return Device.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+    protected string Text(string path) { return Device.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
 
-    string Gear() { Device.Tap("GearShiftButton"); return Text("GearDiagram/Gear"); }
+    protected string Gear() { Device.Tap("GearShiftButton"); return Text("GearDiagram/Gear"); }
 
-    static Vector3 Velocity { get { return PlayerShip.Instance.GetComponent<Rigidbody>().velocity; } }
-
-    static readonly Vector3 Taranis = new Vector3(1040518, 0, -605682);
+    protected static Vector3 Velocity { get { return PlayerShip.Instance.GetComponent<Rigidbody>().velocity; } }
 
     /// <summary>A save after the tutorial with the ship here, opened.</summary>
-    void Enter(Vector3 position, Quaternion rotation)
+    protected void Enter(Vector3 position, Quaternion rotation)
     {
         PlayerPrefs.SetString("ftue_state", "Done");
         PlayerPrefs.SetFloat("player_x", position.x);
@@ -31,6 +29,12 @@ public class FlightTests : HostTest
         Device.Tap("StartButton");
         Device.Wait(1);
     }
+}
+
+/// <summary>The tutorial, flying, targeting and discovery (J6 to J9), played through the device.</summary>
+public class FlightTests : FlightTest
+{
+    void Continue() { Device.Tap("FTUEView/Content/ContinueButton"); }
 
     /// <summary>The ship at this distance below a body's centre, facing up at it.</summary>
     void EnterBelow(Vector3 body, float distance) { Enter(body - Vector3.up * distance, Quaternion.LookRotation(Vector3.up, -Vector3.forward)); }
