@@ -159,9 +159,10 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.live && mb.started) Call(mb, "LateUpdate");
             RunCoroutines(true);
             ProcessDestroys();
+            PlaceOverlayCanvases();
         }
 
-        /// <summary>A top-level canvas covers the screen: its position is the screen's centre, in pixels.</summary>
+        /// <summary>A top-level canvas covers the screen: its position is the screen's centre, in pixels, whatever moved it during the frame (the floating origin moves every root).</summary>
         static void PlaceOverlayCanvases()
         {
             foreach (var go in objects)
