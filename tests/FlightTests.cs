@@ -125,12 +125,16 @@ public class FlightTests : FlightTest
         Assert.Contains("SpeedLimitIcon/Limited: SPEED LIMIT", Screen());
         Assert.Contains("WARP DRIVE DISABLED", Messages());
         Assert.True(Velocity.magnitude > 0 && Approaching());
-        Assert.Equal(new[] { "CRUISING THRUSTERS", "ION DRIVE", "DOCKING THRUSTERS", "CRUISING THRUSTERS" }, new[] { Gear(), Gear(), Gear(), Gear() });
+        Assert.Equal(new[] { "CRUISING THRUSTERS", "ION DRIVE", "DOCKING THRUSTERS", "CRUISING THRUSTERS", "ION DRIVE" }, new[] { Gear(), Gear(), Gear(), Gear(), Gear() });
 
+        // Into the atmosphere: ion drops to cruising and the speed is held to Taranis' limit there.
         Device.Hold("ThrustButton");
         Assert.True(WaitFor("SpeedLimitIcon/AtmosphereLimited", 10));
         Device.Release("ThrustButton");
         Assert.Contains("ION DRIVE DISABLED", Messages());
+        Assert.Contains("IN ATMOSPHERE)", Messages());
+        Assert.InRange(Velocity.magnitude, 30, 40.01f);
+        Assert.Equal("CRUISING THRUSTERS", Text("GearDiagram/Gear"));
         Assert.Equal("DOCKING THRUSTERS", Gear());
         float speed = Velocity.magnitude;
         Device.Wait(1);
