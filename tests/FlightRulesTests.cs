@@ -24,10 +24,9 @@ public class FlightRulesTests : FlightTest
             Device.Release("ThrustButton");
             return Velocity.magnitude - start;
         }
-        Assert.InRange(Acceleration(PlayerShip.ThrusterType.RegularThrusters), 0.28f * 1.8f * 0.97f, 0.28f * 1.8f * 1.03f);
-        Assert.InRange(Acceleration(PlayerShip.ThrusterType.PowerThrusters), 5.04f * 1.8f * 0.97f, 5.04f * 1.8f * 1.03f);
-        Assert.InRange(Acceleration(PlayerShip.ThrusterType.SubWarpDrive), 84f * 1.8f * 0.97f, 84f * 1.8f * 1.03f);
-        Assert.InRange(Acceleration(PlayerShip.ThrusterType.WarpDrive), 60000f * 0.97f, 60000f * 1.03f);
+        foreach (var (gear, expected) in new[] { (PlayerShip.ThrusterType.RegularThrusters, 0.28f * 1.8f), (PlayerShip.ThrusterType.PowerThrusters, 5.04f * 1.8f),
+            (PlayerShip.ThrusterType.SubWarpDrive, 84f * 1.8f), (PlayerShip.ThrusterType.WarpDrive, 60000f) })
+            Assert.InRange(Acceleration(gear) / expected, 0.97f, 1.03f);
 
         // A body near enough holds off warp each physics step: warp drops to ion and the shift skips it.
         ship.ArtificiallyDisableWarp();

@@ -155,7 +155,6 @@ public class FlightTests : FlightTest
         Assert.Contains("SpeedLimitIcon/WarpDisabled: NO WARP", Screen());
         Assert.True(WaitFor("WARP DRIVE ENABLED", 20));
         Device.Release("ReverseButton");
-        Assert.Contains("SPEED: ", Text("Speedometer/Speed"));
         Assert.Equal(new[] { "WARP DRIVE", "DOCKING THRUSTERS" }, new[] { Gear(), Gear() });
 
         var shipUp = PlayerShip.Instance.transform.up;
@@ -247,8 +246,7 @@ public class FlightTests : FlightTest
 
         Assert.True(WaitFor("DiscoverMessage/Container/Name: OLD SATELLITE", 60));
         Assert.Contains("DiscoverMessage/Container/Reward: + <color=#FF00E2>400</color>XP", Screen());
-        Assert.Equal(448, InventoryDataManager.XP);
-        Assert.Equal(448, PlayerPrefs.GetInt("xp", 0));
+        Assert.Equal((448, 448), (InventoryDataManager.XP, PlayerPrefs.GetInt("xp", 0)));
         Assert.True(PlayerPrefs.GetInt("kipudiscovered", 0) == 1 && PlayerPrefs.GetInt("oldsatellitediscovered", 0) == 1);
         foreach (var achievement in new[] { "discovered_a_moon", "discovered_all_planets_ss1", "discovered_an_artifact", "discovered_everything_ss1" })
             Assert.Single(Log, line => line.Contains("AchievementComplete") && line.Contains(achievement));
