@@ -61,7 +61,7 @@ namespace StarlaneHost
                 // A tap target that is no button (a target diamond), shown where it is on screen, if it is.
                 if (t.position.x < 0 || t.position.x > UnityEngine.Screen.width || t.position.y < 0 || t.position.y > UnityEngine.Screen.height) return;
                 numbered.Add(t.gameObject);
-                sb.AppendLine("[" + numbered.Count + "] " + Path(t) + "  at " + Mathf.RoundToInt(t.position.x) + "," + Mathf.RoundToInt(t.position.y));
+                sb.AppendLine("[" + numbered.Count + "] " + Path(t) + "  at (" + Mathf.RoundToInt(t.position.x) + ", " + Mathf.RoundToInt(t.position.y) + ")");
             }
             var text = t.gameObject.GetComponent<Text>();
             if (!insideButton && text != null && text.enabled && text.text != "") sb.AppendLine("    " + Path(t) + ": " + text.text);
