@@ -599,9 +599,10 @@ namespace StarlaneHost
         {
             var made = new Dictionary<string, CelestialBody>();
             var containers = new Dictionary<string, GameObject>();
-            // One active root for every body: the floating origin shifts only active roots, and the tutorial hides bodies.
-            var root = Obj("Bodies").transform;
+            var star = table.First(b => b.Kind == Kind.Star);
             GameObject starObject = null;
+            // One always-active root: the floating origin moves root objects only, and the tutorial deactivates bodies.
+            var root = Obj("Bodies").transform;
             foreach (var b in table)
             {
                 GameObject go;
