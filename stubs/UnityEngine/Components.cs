@@ -169,7 +169,6 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[0];
         public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public int positionCount { get { return positions.Length; } }
         public Vector3 GetPosition(int index) { return positions[index]; }
     }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
 
         internal static string activeScene = "";
         internal static int frame;
-        internal static readonly HashSet<string> keysDown = new HashSet<string>(), keysHeld = new HashSet<string>();
+        internal static readonly HashSet<string> keysDown = new HashSet<string>();
         static readonly HashSet<string> keysNext = new HashSet<string>();
         internal static readonly List<Touch> touches = new List<Touch>();
         internal static bool mouseDown;
@@ -87,7 +87,7 @@ namespace UnityEngine
             sceneBuilders.Clear();
             pendingScene = null; activeScene = ""; frame = 0; fixedAccumulator = 0;
             Time.time = 0; Time.deltaTime = 0;
-            keysDown.Clear(); keysHeld.Clear(); keysNext.Clear(); touches.Clear(); mouseDown = mouseNext = false;
+            keysDown.Clear(); keysNext.Clear(); touches.Clear(); mouseDown = mouseNext = false;
             QuitRequested = false;
             PlayerPrefs.Reload();
         }
@@ -99,7 +99,6 @@ namespace UnityEngine
         // ---- the device ----------------------------------------------------------------------------
 
         public static void PressKey(string name) { keysNext.Add(name.ToLowerInvariant()); }
-        public static void HoldKey(string name, bool held) { if (held) keysHeld.Add(name.ToLowerInvariant()); else keysHeld.Remove(name.ToLowerInvariant()); }
         public static void SetTouches(IEnumerable<Touch> current) { touches.Clear(); touches.AddRange(current); }
         public static void MouseClick() { mouseNext = true; }
 

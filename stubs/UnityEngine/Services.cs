@@ -115,7 +115,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(string name) { return Engine.keysHeld.Contains(name.ToLowerInvariant()) || Engine.keysDown.Contains(name.ToLowerInvariant()); }
+        public static bool GetKey(string name) { return Engine.keysDown.Contains(name.ToLowerInvariant()); }
         public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
         public static bool GetKeyDown(string name) { return Engine.keysDown.Contains(name.ToLowerInvariant()); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
