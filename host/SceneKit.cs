@@ -41,13 +41,21 @@ namespace StarlaneHost
             return label;
         }
 
-        /// <summary>A button with a text label, calling a public method of target when clicked (null: wired by code).</summary>
+        /// <summary>A button with a text label and the game's click sound, calling a public method of target when clicked (null: wired by code).</summary>
         public static Button Button(string name, Transform parent, string label, Object target = null, string method = null, params object[] args)
+        {
+            var button = SilentButton(name, parent, label);
+            button.gameObject.AddComponent<ButtonSFX>();
+            if (target != null) Engine.Wire(button.onClick, target, method, args);
+            return button;
+        }
+
+        /// <summary>A button with a text label whose click the game's own code sounds.</summary>
+        public static Button SilentButton(string name, Transform parent, string label)
         {
             var button = Add<Button>(name, parent);
             button.targetGraphic = button.gameObject.AddComponent<Image>();
             Label("Text", button.transform, label);
-            if (target != null) Engine.Wire(button.onClick, target, method, args);
             return button;
         }
 
@@ -128,6 +136,7 @@ namespace StarlaneHost
                     return Object.FindObjectsOfType(type).FirstOrDefault();
                 if (depth >= 8) return null;
                 var component = Obj(name, parent).AddComponent(type);
+                if (component is Button) component.gameObject.AddComponent<ButtonSFX>();
                 return type.Assembly == GameAssembly ? Fill(component, depth + 1) : component;
             }
             if (typeof(Object).IsAssignableFrom(type)) return Activator.CreateInstance(type, true);

@@ -103,7 +103,7 @@ namespace StarlaneHost
         /// <summary>A button whose press and release the game listens to (amount pickers).</summary>
         static Button HoldButton(string name, Transform parent, string label)
         {
-            var button = Button(name, parent, label);
+            var button = SilentButton(name, parent, label);
             Trigger(button.gameObject, EventTriggerType.PointerDown, EventTriggerType.PointerUp);
             return button;
         }

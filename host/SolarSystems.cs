@@ -234,7 +234,8 @@ namespace StarlaneHost
             var unlock = Add<AchievementUnlockMessage>("AchievementUnlockMessage", achievements.transform, false);
             Set(unlock, "achievementTitle", Label("Title", unlock.transform, ""));
             Set(unlock, "achievementDescription", Label("Description", unlock.transform, ""));
-            Set(unlock, "button", Button("ShowButton", unlock.transform, "VIEW"));
+            // No click sound: the game sets its action before the first Show wakes it, so a ButtonSFX would sound twice.
+            Set(unlock, "button", SilentButton("ShowButton", unlock.transform, "VIEW"));
             Set(unlock, "animator", Animator(unlock.gameObject, null, "AchievementUnlockOverlay@Unlock", 4f, null));
             Set(achievements, "unlockMessage", unlock);
             Set(game, "achievementUnlockMessageController", achievements);
@@ -511,7 +512,7 @@ namespace StarlaneHost
             // Each action button holds its own price (or count) and its icon.
             foreach (var (button, price) in new[] { ("genericAndSellButton", ""), ("buyButton", "Buy"), ("enchantButton", "Enchant") })
             {
-                var b = Button(char.ToUpper(button[0]) + button.Substring(1), row.transform, button == "enchantButton" ? "ENCHANT" : "");
+                var b = SilentButton(char.ToUpper(button[0]) + button.Substring(1), row.transform, button == "enchantButton" ? "ENCHANT" : "");
                 Set(row, button, b);
                 if (button != "enchantButton") Set(row, button + "Text", LabelOf(b));
                 Set(row, "priceText" + price, Label("PriceText", b.transform, ""));
@@ -573,7 +574,8 @@ namespace StarlaneHost
             Engine.Prefab(Fill(iconPrefab));
             foreach (var chartName in new[] { "localChart", "systemChart" })
             {
-                var chart = Add<DynamicStarChart>(chartName, content, false);
+                // Active in the scene (the view hides its charts on opening), so the axis button wakes before the game wires it.
+                var chart = Add<DynamicStarChart>(chartName, content);
                 Set(chart, "dynamicIconPrefab", iconPrefab);
                 var icons = Obj("Icons", chart.transform).AddComponent<RectTransform>();
                 icons.sizeDelta = new Vector2(800, 800);

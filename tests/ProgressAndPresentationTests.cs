@@ -165,11 +165,14 @@ public class ProgressAndPresentationTests : HostTest
         Device.Release("ReverseButton");
         Assert.DoesNotContain("thrustLoop", Playing());
 
+        // A plain scene button clicks; with SFX off (once the earlier clicks end) none does.
         Device.Tap("MenuButton");
+        Assert.Contains("buttonClick: playing", Playing());
         Device.Tap("SettingsButton");
         Device.Tap("enableMusic/switchButton");
         Device.Tap("enableSFX/switchButton");
         Assert.DoesNotContain("Music", Playing());
+        Device.Wait(2);
         Device.Tap("SettingsView(Clone)/CloseButton");
         Device.Tap("CloseButton");
         Device.Hold("ThrustButton");
