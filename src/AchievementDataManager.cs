@@ -22,9 +22,9 @@ public static class AchievementDataManager {
         return new AchievementDataAndProgress(AchievementDataTable.Get(reference), AchievementsProgress[reference]);
     }
     public static int GetTotalCompletionPercentage() {
-        // An achievement counts as complete only when its progress equals ProgressRequired
-        // exactly; AddProgress clamps to that value, so it is never exceeded through this path.
-        int completed = AchievementDataTable.GetAllData().Map(a => a.ProgressRequired == GetProgress(a.Reference).AchievementProgress).Fold((progComplete, acc) => acc + (progComplete ? 1 : 0), 0);
+        // An achievement counts as complete once its progress reaches ProgressRequired; AddProgress
+        // clamps to that value, but a saved progress may stand above it.
+        int completed = AchievementDataTable.GetAllData().Map(a => a.ProgressRequired <= GetProgress(a.Reference).AchievementProgress).Fold((progComplete, acc) => acc + (progComplete ? 1 : 0), 0);
         // Example: 7 complete out of 12 references gives floor(58.33) = 58. An empty reference
         // list divides by zero and yields a non-finite float before the int cast.
         return (int)Mathf.Floor((float)completed / AchievementDataTable.GetAllReferences().Count * 100f);
@@ -36,11 +36,10 @@ public static class AchievementDataManager {
     public static bool AddProgress(string reference, int progress) {
         AchievementData data = AchievementDataTable.Get(reference);
         int currentProgress = AchievementsProgress[reference];
-        if(currentProgress == data.ProgressRequired) {
+        if(currentProgress >= data.ProgressRequired) {
             return false;
         }
-        // Clamps so progress never passes the requirement; the completion checks depend on exact
-        // equality.
+        // Clamps so progress never passes the requirement.
         AchievementsProgress[reference] = Mathf.Min(currentProgress + progress, data.ProgressRequired);
         SaveDataStore.SaveAchievements();
         return AchievementsProgress[reference] == data.ProgressRequired;

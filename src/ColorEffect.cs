@@ -33,6 +33,12 @@ public class ColorEffect : MonoBehaviour {
             return;
         }
 
+        // A new effect stops a running fade-out, which would otherwise overwrite it and then hide it.
+        if (fadeOutTweenId != null) {
+            LeanTween.cancel(fadeOutTweenId.Value);
+            fadeOutTweenId = null;
+        }
+
         if (!effectContainer.activeSelf) {
             effectContainer.SetActive(true);
         }

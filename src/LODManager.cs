@@ -7,6 +7,7 @@ public class LODManager
 	private float distanceToDisableAt;
 	private bool disableWithLowGraphics;
 	private float distanceToPlayer;
+	private float fadeAmount;
 
 	// Constructor
 	public LODManager(MonoBehaviour mono, bool disableWithDistance, float distanceToDisableAt, bool disableWithLowGraphics, UnityAction<float> onSetFadeAmount, UnityAction<bool> onSetEnabled)
@@ -46,9 +47,10 @@ public class LODManager
 				amount = Mathf.InverseLerp(threshold, this.distanceToDisableAt, distanceToPlayer);
 			}
 
-			//Teleport proof as well as default state savings.
-			if (amount == 0)
+			//Teleport proof as well as default state savings: a zero amount is passed on once, after a fade.
+			if (amount == 0 && this.fadeAmount == 0)
 				return;
+			this.fadeAmount = amount;
 
 			//Inform linked object of fade amount.
 			onSetFadeAmount(amount);

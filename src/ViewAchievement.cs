@@ -51,9 +51,9 @@ public class ViewAchievement : MonoBehaviour
     {
         gameObject.SetActive(true);
         AchievementData achievementData = data.AchievementData;
-        // Counts as complete only when progress exactly equals the required amount. Progress above
-        // it is not treated as complete.
-        bool achievementCompleted = data.AchievementProgress == achievementData.ProgressRequired;
+        // Counts as complete once progress reaches the required amount; a saved progress above it
+        // counts too.
+        bool achievementCompleted = data.AchievementProgress >= achievementData.ProgressRequired;
         // A required amount of 1 is a plain unlock with no bar.
         bool hasProgressBar = achievementData.ProgressRequired > 1;
 

@@ -61,12 +61,17 @@ public class ProgressAndPresentationTests : HostTest
         Device.Tap("MenuButton");
         Assert.Contains("AchievementsButton/Progression: bar 0.09", Screen());
 
+        // A saved progress above the requirement counts as completed.
+        PlayerPrefs.SetInt("achievement_progress_first_sale", 2);
         Restart();
         Device.Tap("StartButton");
         Device.Wait(1);
         Device.Tap("MenuButton");
         Device.Tap("AchievementsButton");
-        Assert.Contains("Completion: COMPLETED: 9%", Screen());
+        page = Screen();
+        Assert.Contains("Completion: COMPLETED: 12%", page);
+        Assert.Contains("List0/Achievement0/Name: First Sale", page);
+        Assert.Contains("List0/Achievement0/Completed: COMPLETED", page);
     }
 
     [Fact]
@@ -277,6 +282,25 @@ public class ProgressAndPresentationTests : HostTest
         // Lit bodies: Taranis's star light sits on the line from the star.
         var light = taranis.GetComponentsInChildren<Light>().Single().transform;
         Assert.True(Vector3.Angle(light.position - GameObject.Find("Gemini A").transform.position, taranis.transform.position - light.position) < 1);
+
+        // Level of detail: the atmosphere fades 250 km out, and is whole again once the ship is back at once.
+        Device.Release("ThrustButton");
+        var atmosphere = atmospheres["Taranis"].material;
+        ship.transform.position += Vector3.up * 250000;
+        Device.Wait(0.1f);
+        Assert.True(atmosphere.GetColor("_TintColor").a < 0.4f);
+        ship.transform.position -= Vector3.up * 250000;
+        Device.Wait(0.1f);
+        Assert.Equal(0.6f, atmosphere.GetColor("_TintColor").a, 3);
+
+        // Colour effect: a tint set again while the last one fades out stays, and is not hidden.
+        ship.transform.position += Vector3.up * 50000;
+        Device.Wait(0.7f);
+        effect.SetColorEffect(Color.red, 1f);
+        Device.Wait(0.3f);
+        Assert.Equal(Color.red, Get<UnityEngine.UI.Image>(effect, "colorOverlay").color);
+        Assert.True(Get<GameObject>(effect, "effectContainer").activeSelf);
+        ship.transform.position -= Vector3.up * 50000;
 
         // Low graphics quality turns the atmosphere and the dust off.
         Device.Tap("MenuButton");
