@@ -18,7 +18,8 @@ public class TouchControls : MonoBehaviour
     private bool controlsHidden = false;
 
     /// <summary>
-    /// Input is disabled immediately, but the hide animation starts only after 1.5 seconds.
+    /// Input is disabled immediately, but the hide animation starts only after 1.5 seconds, unless
+    /// the autopilot is disabled first.
     /// </summary>
     public void EnableAutopilot()
     {
@@ -27,6 +28,8 @@ public class TouchControls : MonoBehaviour
         controlsHidden = false;
         this.Schedule(1.5f, () =>
         {
+            // DisableAutopilot within the delay clears the flag, and the hide is dropped.
+            if (!pendingAutopilotAnimation) return;
             pendingAutopilotAnimation = false;
             controlsHidden = true;
             animator.SetTrigger("EnableAutopilot");

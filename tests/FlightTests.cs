@@ -209,6 +209,12 @@ public class FlightTests : FlightTest
         Device.Tap("DisableAutopilotButton");
         Assert.Contains("AUTOPILOT DISABLED", Messages());
         Assert.Null(Device.Find("DisableAutopilotButton"));
+        // Disabled within the controls' 1.5 s delay: they are not hidden after it.
+        Device.Tap("AutopilotButton");
+        Device.Wait(0.5f);
+        Device.Tap("DisableAutopilotButton");
+        Device.Wait(1.2f);
+        Assert.DoesNotContain("TouchControls@Hide", Screen());
         Device.Tap("AutopilotButton");
         Assert.NotNull(Device.Find("DisableAutopilotButton"));
         Assert.True(WaitUntil(() => Device.Find("DisableAutopilotButton") == null, 30));
