@@ -51,7 +51,7 @@ public static class Extensions
 		// The output has a leading space from the empty seed, e.g. " [a: 1] [b: 2]".
 		return new List<T>(dict.Keys)
 			.Map<T, string>((key) => "[" + key.ToString() + ": " + dict[key].ToString() + "]")
-			.Fold<string, string>((str, acc) => str + " " + acc, string.Empty);
+			.Fold<string, string>((str, acc) => acc + " " + str, string.Empty);
 	}
 
 	public static string Italic(this string str)
@@ -70,13 +70,13 @@ public static class Extensions
 		{
 			return str;
 		}
-		// If str already has a color tag, the inner text is recoloured instead of nesting tags;
-		// the greedy match spans from the first tag to the last close tag.
-		Regex colorRegex = new Regex(@"\<color=.*\>(.*)\<\/color\>", RegexOptions.IgnoreCase);
+		// If str already has color tags, they are dropped and the whole text is recoloured instead
+		// of nesting tags; the text and other markup around them are kept.
+		Regex colorRegex = new Regex(@"\<color=[^>]*\>(.*?)\<\/color\>", RegexOptions.IgnoreCase);
 		Match m = colorRegex.Match(str);
 		if(m.Success)
 		{
-			return m.Groups[1].Value.Color(colorStr);
+			return colorRegex.Replace(str, "$1").Color(colorStr);
 		}
 		return "<color=" + colorStr + ">" + str + "</color>";
 	}
