@@ -457,9 +457,8 @@ public class CelestialBody : MonoBehaviour {
 			string longMiddle = isApproaching ? ApproachTextFormatting[1] : DepartureTextFormatting[1];
 			var bodyNameText = Discovered ? this.Name.Color (UIMessage.BLUE) : "???".Color (UIMessage.ORANGE);
 			if (tradingMessage == null) {
-				// The first message shows the surface distance, while updates subtract
-				// InteractDistance, so the two texts measure from different points.
-				tradingMessage = GameController.Instance.MakeUIMessage(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer) + "~", false);
+				// The first message and its updates both subtract InteractDistance.
+				tradingMessage = GameController.Instance.MakeUIMessage(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer - InteractDistance) + "~", false);
 			}
 			else {
 				tradingMessage.UpdateText(longStart + " " + bodyNameText + longMiddle + " ~" + Utilities.FormatDistance(DistanceToPlayer - InteractDistance) + "~");

@@ -278,9 +278,9 @@ public class GameController : MonoBehaviour
             CalculateAndDisplayFramerate();
         }
 
-        // GetKey is true on every frame the key is held, so the back modal is requested on each of
-        // those frames.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so the back modal is requested
+        // once a press.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             OnAndroidBack();
         }

@@ -60,8 +60,8 @@ public class PanArea : MonoBehaviour {
 		}
 
 		lastPosition = curPosition;
-		// Set even when no touch was found, so the next frame compares against a zero position.
-		hasLastPosition = true;
+		// A frame with no touch leaves no last position, so the next touch does not jump from zero.
+		hasLastPosition = found;
 	}
 
 	void Start() {

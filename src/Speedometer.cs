@@ -59,19 +59,19 @@ public class Speedometer : MonoBehaviour
         }
         else if (speed < 600)
         { // 600kph is the 09:00 position
-            t = Mathf.Lerp(0.15f, 0.29f, speed / 600);
+            t = Mathf.Lerp(0.15f, 0.29f, Mathf.InverseLerp(60, 600, speed));
         }
         else if (speed < 6000)
         { // 6000kph is the 12:00 position
-            t = Mathf.Lerp(0.29f, 0.47f, speed / 6000);
+            t = Mathf.Lerp(0.29f, 0.47f, Mathf.InverseLerp(600, 6000, speed));
         }
         else if (speed < 60000)
         { // 60'000kph is the 15:00 position
-            t = Mathf.Lerp(0.47f, 0.65f, speed / 60000f);
+            t = Mathf.Lerp(0.47f, 0.65f, Mathf.InverseLerp(6000, 60000, speed));
         }
         else
         { // 600'000kph is the 18:00 position
-            t = Mathf.Lerp(0.65f, 1, speed / 600000f);
+            t = Mathf.Lerp(0.65f, 1, Mathf.InverseLerp(60000, 600000, speed));
         }
 
         return t;

@@ -349,6 +349,8 @@ public class SubviewController : MonoBehaviour
                 }
                 if (hide) {
                     subView.HideContent();
+                } else {
+                    subView.UnhideContent();
                 }
             } else {
                 subView.UnhideContent();

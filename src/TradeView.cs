@@ -162,6 +162,7 @@ public class TradeView : SubView
         // from a body opened earlier.
         activeBuyButton = null;
         activeSellButton = null;
+        trader = null;
 
         SetSelectedButton(TabButtonType.None);
 
@@ -172,8 +173,7 @@ public class TradeView : SubView
 
         descriptionText.text = tradeViewData.Body.Description;
         descriptionTextUninhabited.text = tradeViewData.FTUEForbiddenArea ? "You should complete the tutorial before checking this out  :)" : tradeViewData.Body.Description;
-        // With no trader the view stops here. The trader field keeps its previous value and is
-        // saved again by OnClose.
+        // With no trader the view stops here, and OnClose has no trader to save.
         if (tradeViewData.Trader == null)
         {
             ShowNothingToTradeText();

@@ -82,9 +82,6 @@ public class ValuePicker : MonoBehaviour
 
     private void Increment()
     {
-        // This plays the click sound on top of PlaySFX, so an increment that changes the value
-        // plays two clicks.
-        AudioManager.Instance.PlaySFX(SFX.ButtonClick, true, null, 0.8f);
         if (usingInts && intVal < intMaxVal)
         {
             // Clamped to the max. For example, with value 8, step 5 and max 10, the result is 10.

@@ -118,6 +118,7 @@ namespace UnityEngine
         public static bool GetKey(string name) { return Engine.keysDown.Contains(name.ToLowerInvariant()); }
         public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
         public static bool GetKeyDown(string name) { return Engine.keysDown.Contains(name.ToLowerInvariant()); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
         public static Touch[] touches { get { return Engine.touches.ToArray(); } }
     }
