@@ -117,18 +117,15 @@ public static class Cheats {
     }
 
     public static void ToggleNoSpeedLimits() {
-        var tmp = true;
         // XOR with true flips the flag.
-        PlayerShip.CheatNoSpeedLimits ^= tmp;
+        PlayerShip.CheatNoSpeedLimits ^= true;
     }
 
     public static void ToggleNoGravity() {
-        var tmp = true;
-        CelestialBody.CheatNoGravity ^= tmp;
+        CelestialBody.CheatNoGravity ^= true;
     }
     public static void ToggleNoJumpCooldown() {
-        var tmp = true;
-        GalaxyStarChart.CheatNoJumpCooldown ^= tmp;
+        GalaxyStarChart.CheatNoJumpCooldown ^= true;
     }
 
     public static void DiscoverEverythingInCurrentSystem() {

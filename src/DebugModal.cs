@@ -9,13 +9,11 @@ public class DebugModal : SubView {
 
     public void ToggleFPS() {
         // XOR with true flips the flag on each call.
-        const bool FOREVER = true;
-        ShowFPS ^= FOREVER;
+        ShowFPS ^= true;
     }
 
     public void ToggleShowLogsInMessageArea() {
-        const bool FOREVER = true;
-        ShowLogsInMessageArea ^= FOREVER;
+        ShowLogsInMessageArea ^= true;
     }
 
     public void ToggleGodMode() {

@@ -48,14 +48,14 @@ public class FortunaTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Ice", 1.3f * (float) minsPassed, 450, 80);
+        IncrQuantOfItemForSale("Ice", 1.3f * minsPassed, 450, 80);
         // Rate is per minute. After 10 minutes Water gains 13, limited by the 450 and 80
         // arguments, whose exact meaning lives in the base class.
-        IncrQuantOfItemForSale("Water", 1.3f * (float) minsPassed, 450, 80);
-        IncrQuantOfItemForSale("Methane", 0.8f * (float) minsPassed, 350, 180);
-        IncrQuantOfItemForSale("Vegetation", 0.5f * (float) minsPassed, 150, 110);
-        IncrQuantOfItemForSale("Scrap Metal", 0.6f * (float) minsPassed, 150, 80);
-        IncrQuantOfItemForSale("Technology", 0.14f * (float) minsPassed, 7, 3);
+        IncrQuantOfItemForSale("Water", 1.3f * minsPassed, 450, 80);
+        IncrQuantOfItemForSale("Methane", 0.8f * minsPassed, 350, 180);
+        IncrQuantOfItemForSale("Vegetation", 0.5f * minsPassed, 150, 110);
+        IncrQuantOfItemForSale("Scrap Metal", 0.6f * minsPassed, 150, 80);
+        IncrQuantOfItemForSale("Technology", 0.14f * minsPassed, 7, 3);
 
         // Incr/Decr Sale Price
         FluctuateSalePrice("Ice", minsPassed, 10, 23, 32, 3);
@@ -68,11 +68,11 @@ public class FortunaTrader : TradingEntity
         FluctuateSalePrice("Technology", minsPassed, 20, 250, 350, 50);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Sand", 0.7f * (float) minsPassed, 700, 600);
-        IncrQuantOfItemForBuy("Oil", 0.6f * (float) minsPassed, 550, 350);
-        IncrQuantOfItemForBuy("Food", 0.5f * (float) minsPassed, 300, 250);
-        IncrQuantOfItemForBuy("Slime", 0.23f * (float) minsPassed, 250, 240);
-        IncrQuantOfItemForBuy("Moon Rocks", 2.5f * (float) minsPassed, 250, 60);
+        IncrQuantOfItemForBuy("Sand", 0.7f * minsPassed, 700, 600);
+        IncrQuantOfItemForBuy("Oil", 0.6f * minsPassed, 550, 350);
+        IncrQuantOfItemForBuy("Food", 0.5f * minsPassed, 300, 250);
+        IncrQuantOfItemForBuy("Slime", 0.23f * minsPassed, 250, 240);
+        IncrQuantOfItemForBuy("Moon Rocks", 2.5f * minsPassed, 250, 60);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Sand", minsPassed, 20, 31, 47, 5);

@@ -46,10 +46,10 @@ public class GaleaneTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Water", 6 * (float) minsPassed, 2000, 0);
-        IncrQuantOfItemForSale("Vegetation", 0.7f * (float) minsPassed, 272, 190);
-        IncrQuantOfItemForSale("Food", 0.6f * (float) minsPassed, 166, 150);
-        IncrQuantOfItemForSale("Scrap Metal", 0.5f * (float) minsPassed, 200, 160);
+        IncrQuantOfItemForSale("Water", 6f * minsPassed, 2000, 0);
+        IncrQuantOfItemForSale("Vegetation", 0.7f * minsPassed, 272, 190);
+        IncrQuantOfItemForSale("Food", 0.6f * minsPassed, 166, 150);
+        IncrQuantOfItemForSale("Scrap Metal", 0.5f * minsPassed, 200, 160);
 
         // Incr/Decr Sale Price
         FluctuateSalePrice("Water", minsPassed, 20, 27, 32, 2);
@@ -58,12 +58,12 @@ public class GaleaneTrader : TradingEntity
         FluctuateSalePrice("Scrap Metal", minsPassed, 10, 25, 50, 10);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Sand", 2 * (float) minsPassed, 662, 280);
-        IncrQuantOfItemForBuy("Oil", 0.7f * (float) minsPassed, 482, 330);
-        IncrQuantOfItemForBuy("Slime", 0.5f * (float) minsPassed, 130, 70);
-        IncrQuantOfItemForBuy("Weapons", 0.22f * (float) minsPassed, 15, 7);
-        IncrQuantOfItemForBuy("Narcotics", 0.03f * (float) minsPassed, 6, 4);
-        IncrQuantOfItemForBuy("Moon Rocks", 3 * (float) minsPassed, 720, 350);
+        IncrQuantOfItemForBuy("Sand", 2f * minsPassed, 662, 280);
+        IncrQuantOfItemForBuy("Oil", 0.7f * minsPassed, 482, 330);
+        IncrQuantOfItemForBuy("Slime", 0.5f * minsPassed, 130, 70);
+        IncrQuantOfItemForBuy("Weapons", 0.22f * minsPassed, 15, 7);
+        IncrQuantOfItemForBuy("Narcotics", 0.03f * minsPassed, 6, 4);
+        IncrQuantOfItemForBuy("Moon Rocks", 3f * minsPassed, 720, 350);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Sand", minsPassed, 20, 31, 47, 5);

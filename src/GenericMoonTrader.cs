@@ -55,6 +55,6 @@ public class GenericMoonTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Only Moon Rocks regrow. The wreckage loot is one-time.
-        IncrQuantOfItemForSale("Moon Rocks", 0.35f * (float)minsPassed, 45, 30);
+        IncrQuantOfItemForSale("Moon Rocks", 0.35f * minsPassed, 45, 30);
     }
 }

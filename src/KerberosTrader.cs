@@ -53,12 +53,12 @@ public class KerberosTrader : TradingEntity
         FluctuateSalePrice("Weapons", minsPassed, 20, 60, 160, 35);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Water", 1.5f * (float) minsPassed, 450, 122);
-        IncrQuantOfItemForSale("Vegetation", 0.9f * (float) minsPassed, 248, 40);
-        IncrQuantOfItemForSale("Food", 0.75f * (float) minsPassed, 323, 241);
-        IncrQuantOfItemForSale("Slime", 0.5f * (float) minsPassed, 121, 68);
-        IncrQuantOfItemForSale("Scrap Metal", 0.55f * (float) minsPassed, 125, 50);
-        IncrQuantOfItemForSale("Weapons", 0.13f * (float) minsPassed, 16, 7);
+        IncrQuantOfItemForSale("Water", 1.5f * minsPassed, 450, 122);
+        IncrQuantOfItemForSale("Vegetation", 0.9f * minsPassed, 248, 40);
+        IncrQuantOfItemForSale("Food", 0.75f * minsPassed, 323, 241);
+        IncrQuantOfItemForSale("Slime", 0.5f * minsPassed, 121, 68);
+        IncrQuantOfItemForSale("Scrap Metal", 0.55f * minsPassed, 125, 50);
+        IncrQuantOfItemForSale("Weapons", 0.13f * minsPassed, 16, 7);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Sand", minsPassed, 20, 34, 42, 3);
@@ -69,14 +69,14 @@ public class KerberosTrader : TradingEntity
         FluctuateBuyPrice("Moon Rocks", minsPassed, 20, 3, 6, 1);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Sand", 0.12f * (float)minsPassed, 553, 90);
-        IncrQuantOfItemForBuy("Methane", 0.4f * (float)minsPassed, 450, 250);
-        IncrQuantOfItemForBuy("Oil", 0.5f * (float)minsPassed, 355, 130);
+        IncrQuantOfItemForBuy("Sand", 0.12f * minsPassed, 553, 90);
+        IncrQuantOfItemForBuy("Methane", 0.4f * minsPassed, 450, 250);
+        IncrQuantOfItemForBuy("Oil", 0.5f * minsPassed, 355, 130);
         // Technology's arguments of 55 and 54 sit one apart, which gives it an almost fixed demand
         // level.
-        IncrQuantOfItemForBuy("Technology", 0.05f * (float)minsPassed, 55, 54);
-        IncrQuantOfItemForBuy("Narcotics", 0.1f * (float)minsPassed, 13, 7);
+        IncrQuantOfItemForBuy("Technology", 0.05f * minsPassed, 55, 54);
+        IncrQuantOfItemForBuy("Narcotics", 0.1f * minsPassed, 13, 7);
         // Moon Rocks demand refills at 3 per minute, so 120 minutes can cover the full 400 span.
-        IncrQuantOfItemForBuy("Moon Rocks", 3 * (float) minsPassed, 400, 120);
+        IncrQuantOfItemForBuy("Moon Rocks", 3f * minsPassed, 400, 120);
     }
 }

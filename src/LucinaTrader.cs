@@ -44,11 +44,11 @@ public class LucinaTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Methane", 3.5f * (float) minsPassed, 550, 0);
-        IncrQuantOfItemForSale("Food", 0.75f * (float) minsPassed, 315, 50);
-        IncrQuantOfItemForSale("Scrap Metal", 0.6f * (float) minsPassed, 435, 80);
-        IncrQuantOfItemForSale("Weapons", 0.15f * (float) minsPassed, 27, 6);
-        IncrQuantOfItemForSale("Technology", 0.09f * (float) minsPassed, 16, 8);
+        IncrQuantOfItemForSale("Methane", 3.5f * minsPassed, 550, 0);
+        IncrQuantOfItemForSale("Food", 0.75f * minsPassed, 315, 50);
+        IncrQuantOfItemForSale("Scrap Metal", 0.6f * minsPassed, 435, 80);
+        IncrQuantOfItemForSale("Weapons", 0.15f * minsPassed, 27, 6);
+        IncrQuantOfItemForSale("Technology", 0.09f * minsPassed, 16, 8);
 
         // Incr/Decr Sale Price
         FluctuateSalePrice("Methane", minsPassed, 25, 37, 55, 5);
@@ -58,12 +58,12 @@ public class LucinaTrader : TradingEntity
         FluctuateSalePrice("Technology", minsPassed, 10, 250, 450, 90);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Water", 1.5f * (float) minsPassed, 2500, 0);
-        IncrQuantOfItemForBuy("Ice", 1.5f * (float) minsPassed, 2500, 0);
-        IncrQuantOfItemForBuy("Sand", 1.5f * (float) minsPassed, 2500, 0);
-        IncrQuantOfItemForBuy("Oil", 0.6f * (float) minsPassed, 680, 0);
-        IncrQuantOfItemForBuy("Vegetation", 0.25f * (float) minsPassed, 420, 0);
-        IncrQuantOfItemForBuy("Moon Rocks", 3 * (float) minsPassed, 3000, 0);
+        IncrQuantOfItemForBuy("Water", 1.5f * minsPassed, 2500, 0);
+        IncrQuantOfItemForBuy("Ice", 1.5f * minsPassed, 2500, 0);
+        IncrQuantOfItemForBuy("Sand", 1.5f * minsPassed, 2500, 0);
+        IncrQuantOfItemForBuy("Oil", 0.6f * minsPassed, 680, 0);
+        IncrQuantOfItemForBuy("Vegetation", 0.25f * minsPassed, 420, 0);
+        IncrQuantOfItemForBuy("Moon Rocks", 3f * minsPassed, 3000, 0);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Water", minsPassed, 10, 28, 45, 9);

@@ -43,11 +43,11 @@ public class NasfloraTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Water", 1.3f * (float) minsPassed, 500, 0);
-        IncrQuantOfItemForSale("Slime", 0.7f * (float) minsPassed, 266, 120);
-        IncrQuantOfItemForSale("Food", 0.3f * (float) minsPassed, 208, 115);
-        IncrQuantOfItemForSale("Vegetation", 0.18f * (float) minsPassed, 320, 144);
-        IncrQuantOfItemForSale("Oil", 0.4f * (float) minsPassed, 120, 50);
+        IncrQuantOfItemForSale("Water", 1.3f * minsPassed, 500, 0);
+        IncrQuantOfItemForSale("Slime", 0.7f * minsPassed, 266, 120);
+        IncrQuantOfItemForSale("Food", 0.3f * minsPassed, 208, 115);
+        IncrQuantOfItemForSale("Vegetation", 0.18f * minsPassed, 320, 144);
+        IncrQuantOfItemForSale("Oil", 0.4f * minsPassed, 120, 50);
 
         // Incr/Decr Sale Price
         FluctuateSalePrice("Water", minsPassed, 20, 20, 35, 4);
@@ -57,14 +57,14 @@ public class NasfloraTrader : TradingEntity
         FluctuateSalePrice("Oil", minsPassed, 10, 25, 50, 10);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Ice", 0.5f * (float)minsPassed, 760, 340);
-        IncrQuantOfItemForBuy("Methane", 0.6f * (float) minsPassed, 550, 200);
-        IncrQuantOfItemForBuy("Scrap Metal", 0.45f * (float)minsPassed, 782, 400);
+        IncrQuantOfItemForBuy("Ice", 0.5f * minsPassed, 760, 340);
+        IncrQuantOfItemForBuy("Methane", 0.6f * minsPassed, 550, 200);
+        IncrQuantOfItemForBuy("Scrap Metal", 0.45f * minsPassed, 782, 400);
         // Technology and Narcotics have bounds one apart, so their demand barely moves. At 0.025
         // per minute, Narcotics needs 40 minutes to regain one unit.
-        IncrQuantOfItemForBuy("Technology", 0.05f * (float) minsPassed, 33, 30);
-        IncrQuantOfItemForBuy("Narcotics", 0.025f * (float) minsPassed, 16, 15);
-        IncrQuantOfItemForBuy("Moon Rocks", 3 * (float) minsPassed, 250, 0);
+        IncrQuantOfItemForBuy("Technology", 0.05f * minsPassed, 33, 30);
+        IncrQuantOfItemForBuy("Narcotics", 0.025f * minsPassed, 16, 15);
+        IncrQuantOfItemForBuy("Moon Rocks", 3f * minsPassed, 250, 0);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Ice", minsPassed, 15, 27, 44, 9);

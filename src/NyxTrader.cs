@@ -44,13 +44,13 @@ public class NyxTrader : TradingEntity
     protected override void UpdateStockOverTime(int minsPassed)
     {
         // Incr/Decr Quantity
-        IncrQuantOfItemForSale("Ice", 2 * (float) minsPassed, 580, 160);
-        IncrQuantOfItemForSale("Methane", 1.25f * (float) minsPassed, 190, 50);
-        IncrQuantOfItemForSale("Sand", 0.75f * (float) minsPassed, 265, 72);
-        IncrQuantOfItemForSale("Scrap Metal", 0.4f * (float) minsPassed, 200, 140);
+        IncrQuantOfItemForSale("Ice", 2f * minsPassed, 580, 160);
+        IncrQuantOfItemForSale("Methane", 1.25f * minsPassed, 190, 50);
+        IncrQuantOfItemForSale("Sand", 0.75f * minsPassed, 265, 72);
+        IncrQuantOfItemForSale("Scrap Metal", 0.4f * minsPassed, 200, 140);
         // Must match the display name "X-Bacteria" exactly. Using the id "bacteria" would miss the
         // item.
-        IncrQuantOfItemForSale("X-Bacteria", 0.35f * (float) minsPassed, 30, 12);
+        IncrQuantOfItemForSale("X-Bacteria", 0.35f * minsPassed, 30, 12);
 
         // Incr/Decr Sale Price
         FluctuateSalePrice("Ice", minsPassed, 20, 20, 30, 3);
@@ -60,14 +60,14 @@ public class NyxTrader : TradingEntity
         FluctuateSalePrice("X-Bacteria", minsPassed, 12, 13, 21, 5);
 
         // Incr/Decr Quantity
-        IncrQuantOfItemForBuy("Water", 0.7f * (float) minsPassed, 320, 80);
-        IncrQuantOfItemForBuy("Vegetation", 0.65f * (float) minsPassed, 280, 90);
-        IncrQuantOfItemForBuy("Slime", 0.5f * (float) minsPassed, 222, 150);
-        IncrQuantOfItemForBuy("Weapons", 0.3f * (float) minsPassed, 100, 95);
-        IncrQuantOfItemForBuy("Technology", 0.08f * (float) minsPassed, 15, 6);
+        IncrQuantOfItemForBuy("Water", 0.7f * minsPassed, 320, 80);
+        IncrQuantOfItemForBuy("Vegetation", 0.65f * minsPassed, 280, 90);
+        IncrQuantOfItemForBuy("Slime", 0.5f * minsPassed, 222, 150);
+        IncrQuantOfItemForBuy("Weapons", 0.3f * minsPassed, 100, 95);
+        IncrQuantOfItemForBuy("Technology", 0.08f * minsPassed, 15, 6);
         // At 0.03 per minute, Narcotics demand regains one unit about every 33 minutes, within its
         // narrow 49..50 range.
-        IncrQuantOfItemForBuy("Narcotics", 0.03f * (float) minsPassed, 50, 49);
+        IncrQuantOfItemForBuy("Narcotics", 0.03f * minsPassed, 50, 49);
 
         // Incr/Decr Buy Price
         FluctuateBuyPrice("Water", minsPassed, 15, 28, 45, 9);

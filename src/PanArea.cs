@@ -26,8 +26,7 @@ public class PanArea : MonoBehaviour {
 
 	private Vector2 input;
 	public float GetXAxis() {
-		var retVal = input.x * SENSITIVITY;
-		return retVal;
+		return input.x * SENSITIVITY;
 	}
 	public float GetYAxis() {
 		var retVal = input.y * SENSITIVITY;

@@ -294,7 +294,6 @@ public class PlayerShip : MonoBehaviour {
     }
 
     targetBody = target;
-    CelestialBodyTargetDiamond diamond = targetBody.TargetDiamond;
   }
 
   /// <summary>

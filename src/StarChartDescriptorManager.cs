@@ -78,10 +78,9 @@ public static class StarChartDescriptorManager
         var heading = InventoryDataManager.PlayerRotation * Vector3.forward;
         var zRotationDeg = ShipDataTable.Get(InventoryDataManager.EquippedShipReference).RotateIconOnMap ?
             Mathf.Atan2(axis2 == Utilities.Axis.Y ? heading.y : heading.z, heading.x) * Mathf.Rad2Deg : 0f;
-        var ownIcon = new DynamicStarChartIconData(Utilities.ItemSpriteFromIconRef(InventoryDataManager.EquippedShipReference),
+        return new DynamicStarChartIconData(Utilities.ItemSpriteFromIconRef(InventoryDataManager.EquippedShipReference),
             Utilities.ItemSpriteFromIconRef(InventoryDataManager.EquippedShipReference),
             new Color(1, 1, 1, 0.9f), Vector3.one * 0.7f, Vector3.one * 0.7f, false,
             normalizedPosition, zRotationDeg, null, null);
-        return ownIcon;
     }
 }

@@ -39,7 +39,7 @@ public static class StarChartIconComputationHelper
         if (axis2 != Utilities.Axis.Y && axis2 != Utilities.Axis.Z)
         {
             Utilities.LogWarning("GetNormalized2DPosition does not support axis2 = " + axis2);
-            return (Vector2) default(Vector4);
+            return default(Vector2);
         }
 
         // An empty list leaves the min values at float.MaxValue and the max values at
@@ -89,7 +89,7 @@ public static class StarChartIconComputationHelper
         if (axis2 != Utilities.Axis.Y && axis2 != Utilities.Axis.Z)
         {
             Utilities.LogWarning("GetNormalizedPositionV2 does not support axis2 = " + axis2);
-            return (Vector2) default(Vector4);
+            return default(Vector2);
         }
 
         // InverseLerp clamps to 0..1, so a point outside the bounds lands on the chart edge. If

@@ -35,9 +35,8 @@ public class Switch : MonoBehaviour
 
     private void FlipValue()
     {
-        bool flip = true;
         // XOR with true toggles the value.
-        val ^= flip;
+        val ^= true;
         SetLook();
         if(onFlip != null)
         {

@@ -137,8 +137,8 @@ public class TradeView : SubView
 
         ZalviDex.Log("InteractCelestialBody",
             PairFactory.Make<string, object>("reference", tradeViewData.Body.Reference),
-            PairFactory.Make<string, object>("currency", (object)InventoryDataManager.Currency),
-            PairFactory.Make<string, object>("num_cargo", (object)(InventoryDataManager.CargoCount + " / " + InventoryDataManager.CargoCapacity))
+            PairFactory.Make<string, object>("currency", InventoryDataManager.Currency),
+            PairFactory.Make<string, object>("num_cargo", InventoryDataManager.CargoCount + " / " + InventoryDataManager.CargoCapacity)
         );
 
         scanningEffect.gameObject.SetActive(tradeViewData.Body.InteractingMessageType == CelestialBody.InteractingMessage.Communicating || tradeViewData.Body.InteractingMessageType == CelestialBody.InteractingMessage.Scanning);

@@ -22,7 +22,7 @@ public class XPBar : MonoBehaviour
 			levelText.text = "LEVEL " + levelAmount;
 			// The bar fills by XP over XPForNextLevel. It is only rewritten when XP or level
 			// changes. Starting from -1 forces a draw on the first frame.
-			slider.value = (float)InventoryDataManager.XP / (float)InventoryDataManager.XPForNextLevel;
+			slider.value = (float)InventoryDataManager.XP / InventoryDataManager.XPForNextLevel;
 		}
 
 		lastLevelAmount = levelAmount;
