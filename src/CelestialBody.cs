@@ -387,13 +387,13 @@ public class CelestialBody : MonoBehaviour {
 			Discover();
 		}
 
-		float thisCelestialBodyAutopilotDisableDistance = toFaceThisCelestialBody ? FACING_WARP_DISABLE_DIST : NOT_FACING_WARP_DISABLE_DIST;
+		float warpDisableDistance = toFaceThisCelestialBody ? FACING_WARP_DISABLE_DIST : NOT_FACING_WARP_DISABLE_DIST;
 		// Warp stays off inside InteractDistance plus 40000 when moving toward the body, or 8000
 		// when moving away. So approaching locks warp much earlier than leaving releases it.
-		if (DistanceToPlayer < InteractDistance + thisCelestialBodyAutopilotDisableDistance) {
+		if (DistanceToPlayer < InteractDistance + warpDisableDistance) {
 			PlayerShip.Instance.ArtificiallyDisableWarp();
 			// ugly hax
-			float distanceUntilWarp = InteractDistance + thisCelestialBodyAutopilotDisableDistance - DistanceToPlayer;
+			float distanceUntilWarp = InteractDistance + warpDisableDistance - DistanceToPlayer;
 			// Always uses the not-facing margin, giving the larger of the two distances as the
 			// upper bound to report.
 			float maxDistanceFromBody = InteractDistance + NOT_FACING_WARP_DISABLE_DIST - DistanceToPlayer;

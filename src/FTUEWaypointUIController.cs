@@ -41,12 +41,12 @@ public class FTUEWaypointUIController : MonoBehaviour
         // It also checks for the point to enter the screen
         for (int i = 0; i < divisions; i++) {
             //Finds a position closer to the target
-            var t = Vector3.Lerp(screenCenter, targetLine, (1.0f / divisions) * i);
-            Debug.DrawLine(cam.transform.position, t, Color.green);
+            var point = Vector3.Lerp(screenCenter, targetLine, (1.0f / divisions) * i);
+            Debug.DrawLine(cam.transform.position, point, Color.green);
 
             // If the point is still onscreen, keep adding points
-            if (IsOnscreen(t)) {
-                lastPoint = t;
+            if (IsOnscreen(point)) {
+                lastPoint = point;
             } else {
                 uiArrow.gameObject.SetActive(true);
 
@@ -54,28 +54,28 @@ public class FTUEWaypointUIController : MonoBehaviour
                 //Can find a nearby point B offscreen, and a B' onscreen.  A and A' have a strait line between the center.
                 //All we need to do is check if the points can be reflected, giving us A* or A'*
                 //Having such a point, we can calculate an intersection of the line (crossing center) and the screen shape.
-                var endPointInWorld = cam.WorldToScreenPoint(lastPoint);
-                var beginPointInWorld = cam.WorldToScreenPoint(t);
-                uiArrow.gameObject.transform.position = endPointInWorld;
+                var endPointOnScreen = cam.WorldToScreenPoint(lastPoint);
+                var beginPointOnScreen = cam.WorldToScreenPoint(point);
+                uiArrow.gameObject.transform.position = endPointOnScreen;
 
                 // Corners are checked first, using a band of one twentieth of the screen height;
                 // on a 1080-pixel-high screen that is 54 pixels.
                 int margin = cam.pixelHeight / 20;
-                if (beginPointInWorld.y > cam.pixelHeight - margin && beginPointInWorld.x > cam.pixelWidth - margin) {
+                if (beginPointOnScreen.y > cam.pixelHeight - margin && beginPointOnScreen.x > cam.pixelWidth - margin) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 45);
-                } else if (beginPointInWorld.y < margin && beginPointInWorld.x < margin) {
+                } else if (beginPointOnScreen.y < margin && beginPointOnScreen.x < margin) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 225);
-                } else if (beginPointInWorld.y < margin && beginPointInWorld.x > cam.pixelWidth - margin) {
+                } else if (beginPointOnScreen.y < margin && beginPointOnScreen.x > cam.pixelWidth - margin) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 315);
-                } else if (beginPointInWorld.y > cam.pixelHeight - margin && beginPointInWorld.x < margin) {
+                } else if (beginPointOnScreen.y > cam.pixelHeight - margin && beginPointOnScreen.x < margin) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 135);
-                } else if (beginPointInWorld.y > cam.pixelHeight) {
+                } else if (beginPointOnScreen.y > cam.pixelHeight) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 90);
-                } else if (beginPointInWorld.y < 0) {
+                } else if (beginPointOnScreen.y < 0) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 270);
-                } else if (beginPointInWorld.x < 0) {
+                } else if (beginPointOnScreen.x < 0) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 180);
-                } else if (beginPointInWorld.x > cam.pixelWidth) {
+                } else if (beginPointOnScreen.x > cam.pixelWidth) {
                     uiArrow.localRotation = Quaternion.Euler(0, 0, 0);
                 }
                 return true;

@@ -28,10 +28,10 @@ public class FloatingOrigin : MonoBehaviour
 			// the local position.
 			InventoryDataManager.BankedPlayerPosition += offset;
 			
-			Object[] array = FindObjectsOfType(typeof(Transform));
+			Object[] objects = FindObjectsOfType(typeof(Transform));
 			
 			// Translate every Transform (that doesn't have a parent) in the scene, including the player translate.
-			foreach (Object o in array)
+			foreach (Object o in objects)
 			{
 				Transform t = (Transform)o;
 				// Only root transforms are moved; children follow their parents.
@@ -41,9 +41,9 @@ public class FloatingOrigin : MonoBehaviour
 				}				
 			}
 
-			array = FindObjectsOfType(typeof(ParticleSystem));
+			objects = FindObjectsOfType(typeof(ParticleSystem));
 			
-			foreach (Object o in array)
+			foreach (Object o in objects)
 			{
 				ParticleSystem ps = (ParticleSystem)o;
 				
@@ -60,15 +60,15 @@ public class FloatingOrigin : MonoBehaviour
 					parts = new ParticleSystem.Particle[ps.maxParticles];
 				}
 				
-				int num = ps.GetParticles(parts);
+				int particleCount = ps.GetParticles(parts);
 				
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < particleCount; i++)
 				{
 					
 					parts[i].position -= offset;
 				}
 
-				ps.SetParticles(parts, num);
+				ps.SetParticles(parts, particleCount);
 			}
 
 
@@ -76,13 +76,13 @@ public class FloatingOrigin : MonoBehaviour
 			if ( physicsThreshold > 0) // physics threshold of zero = ignore the feature.
 			{
 				// Compared in squared form to avoid a square root, e.g. 1000 gives 1,000,000.
-				float biggestVector = physicsThreshold * physicsThreshold;
-				array = FindObjectsOfType(typeof(Rigidbody));
+				float physicsThresholdSqr = physicsThreshold * physicsThreshold;
+				objects = FindObjectsOfType(typeof(Rigidbody));
 				
-				foreach (Object o in array)
+				foreach (Object o in objects)
 				{
 					Rigidbody r = (Rigidbody)o;
-					if (r.gameObject.transform.position.sqrMagnitude > biggestVector)
+					if (r.gameObject.transform.position.sqrMagnitude > physicsThresholdSqr)
 					{
 						// An infinite sleep threshold makes far bodies sleep right away.
 						r.sleepThreshold = float.MaxValue;

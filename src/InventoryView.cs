@@ -58,14 +58,14 @@ public class InventoryView : SubView {
     protected virtual void PopulateWithItems() {
         // Index of the first item on the page, e.g. page 2 with capacity 5 and 2 columns starts at
         // item 20 and shows up to item 29.
-        var itemsOnPage = page * itemListCapacity * itemLists.Count;
-        var itemsAfterPage = itemsOnPage + (itemListCapacity * itemLists.Count);
+        var firstItemIndex = page * itemListCapacity * itemLists.Count;
+        var endItemIndex = firstItemIndex + (itemListCapacity * itemLists.Count);
         var counter = 0;
 
         modelItems = InventoryDataManager.Items.Where(item => item.Type == ItemTypeToShow);
         var numItemsToShow = modelItems.Count;
 
-        for (var i = itemsOnPage; i < itemsAfterPage; i++) {
+        for (var i = firstItemIndex; i < endItemIndex; i++) {
             if (i >= numItemsToShow) {
                 viewItems[counter].gameObject.SetActive(false);
             } else {

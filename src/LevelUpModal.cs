@@ -22,11 +22,11 @@ public class LevelUpModal : SubView {
 	private Text rewardDescription;
 
 	protected override void OnOpen(object data) {
-		var capacityData = data.CastToType<LevelUpModalData>();
+		var levelUpData = data.CastToType<LevelUpModalData>();
 		// Builds rich text with colour tags for the level and the reward.
-		message.text = "You've reached " + "level ".Color(UIMessage.PURPLE) + capacityData.Level.ToString().Color(UIMessage.PURPLE) + "!";
+		message.text = "You've reached " + "level ".Color(UIMessage.PURPLE) + levelUpData.Level.ToString().Color(UIMessage.PURPLE) + "!";
 		// The reward is Star Chart Pieces, the hard currency the chart spends on unlocks.
-		rewardText.text = "REWARD: ".Color(UIMessage.ORANGE) + capacityData.HardCurrencyReward.ToString().Color(UIMessage.PURPLE) + " Star Chart Pieces".Color(UIMessage.PURPLE);
+		rewardText.text = "REWARD: ".Color(UIMessage.ORANGE) + levelUpData.HardCurrencyReward.ToString().Color(UIMessage.PURPLE) + " Star Chart Pieces".Color(UIMessage.PURPLE);
 		rewardDescription.text = "Use these on the " + "star chart".Color(UIMessage.PURPLE) + " screen to unlock other star systems!";
 	}
 }

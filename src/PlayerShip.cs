@@ -857,14 +857,14 @@ public class PlayerShip : MonoBehaviour {
   private float GetThrust() {
     GetThrusterType();
 
-    bool aPressed = Utilities.DebugGetKey("w") || GameController.Instance.TouchControls.ThrustPos.IsHeld;
-    bool dPressed = Utilities.DebugGetKey("s") || GameController.Instance.TouchControls.ThrustNeg.IsHeld;
+    bool thrustForwardPressed = Utilities.DebugGetKey("w") || GameController.Instance.TouchControls.ThrustPos.IsHeld;
+    bool thrustReversePressed = Utilities.DebugGetKey("s") || GameController.Instance.TouchControls.ThrustNeg.IsHeld;
 
-    if (aPressed || dPressed) {
+    if (thrustForwardPressed || thrustReversePressed) {
       GameController.Instance.DisableAutopilot();
     }
 
-    if (aPressed || autofly) {
+    if (thrustForwardPressed || autofly) {
       ComputeAndPlayThrustAudio();
 
       // When warp engages from a standstill or a low speed, under 25000, the leftover momentum is
@@ -891,7 +891,7 @@ public class PlayerShip : MonoBehaviour {
 
     applyingForwardThrust = false;
 
-    if (dPressed) {
+    if (thrustReversePressed) {
       ComputeAndPlayThrustAudio();
       CancelLerpToRotation();
 
@@ -1124,9 +1124,9 @@ public class PlayerShip : MonoBehaviour {
   /// reporting every step. Unlike the far-planet case, it uses the cap itself as both the threshold
   /// and the clamp, with no high drag.
   /// </summary>
-  private void EnforceSpeedLimitNearBody(CelestialBody body, float topSpeed, bool message2) {
+  private void EnforceSpeedLimitNearBody(CelestialBody body, float topSpeed, bool useAltMessage) {
     slowDownNearBody = body;
-    useAltSlowDownMessageNear = message2;
+    useAltSlowDownMessageNear = useAltMessage;
     useSlowDownMessageNear = true;
     timeToApplyAdditionalDrag = ARTIFICIAL_DRAG_NEAR_PLANET_TIME;
     maxInitialSpeed = topSpeed;
@@ -1136,7 +1136,7 @@ public class PlayerShip : MonoBehaviour {
     ManageAtmosphereSlowdownMessage();
 
     // Wing trails react only to the atmosphere variant, and only on bodies that allow them.
-    if (message2 && body.ShowShipWingTrailsInAtmosphere) {
+    if (useAltMessage && body.ShowShipWingTrailsInAtmosphere) {
       activeShipWingTrails.ForEach(trail => {
         trail.NotifyThatShipIsInAtmosphere(topSpeed);
       });
@@ -1151,8 +1151,8 @@ public class PlayerShip : MonoBehaviour {
   private void ManageAtmosphereSlowdownMessage() {
     if ((int)rb.velocity.magnitude >= (int)topSpeedForSlowdown ||
       (Utilities.FormatDistance(rb.velocity.magnitude) == Utilities.FormatDistance(topSpeedForSlowdown))) {
-      string planetColor = slowDownNearBody.Discovered ? slowDownNearBody.Name.Color(UIMessage.BLUE) : "???".Color(UIMessage.ORANGE);
-      string endOfLine = useAltSlowDownMessageNear ? (slowDownNearBody.VerySmallBody ? ")" : " in atmosphere)") : (" near " + (planetColor) + ")");
+      string bodyNameText = slowDownNearBody.Discovered ? slowDownNearBody.Name.Color(UIMessage.BLUE) : "???".Color(UIMessage.ORANGE);
+      string endOfLine = useAltSlowDownMessageNear ? (slowDownNearBody.VerySmallBody ? ")" : " in atmosphere)") : (" near " + (bodyNameText) + ")");
 
       if (slowDownMessageNear == null) {
         slowDownMessageNear = GameController.Instance.MakeUIMessage(

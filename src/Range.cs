@@ -50,12 +50,12 @@ public class Range {
     /// </summary>
     public string ToString(int comparisonValue = 0) {
         if (comparisonValue > 0) {
-            var lowSuffix = comparisonValue > low ? UIMessage.GREEN : (comparisonValue < low ? UIMessage.RED : UIMessage.ORANGE);
+            var lowColor = comparisonValue > low ? UIMessage.GREEN : (comparisonValue < low ? UIMessage.RED : UIMessage.ORANGE);
             if (low == high) {
-                return string.Empty + Utilities.FormatCurrencyShort(low).Color(lowSuffix);
+                return string.Empty + Utilities.FormatCurrencyShort(low).Color(lowColor);
             } else {
-                var highSuffix = comparisonValue > high ? UIMessage.GREEN : (comparisonValue < high ? UIMessage.RED : UIMessage.ORANGE);
-                return string.Empty + Utilities.FormatCurrencyShort(low).Color(lowSuffix) + " - " + Utilities.FormatCurrencyShort(high).Color(highSuffix);
+                var highColor = comparisonValue > high ? UIMessage.GREEN : (comparisonValue < high ? UIMessage.RED : UIMessage.ORANGE);
+                return string.Empty + Utilities.FormatCurrencyShort(low).Color(lowColor) + " - " + Utilities.FormatCurrencyShort(high).Color(highColor);
             }
         }
         if (low == high) {

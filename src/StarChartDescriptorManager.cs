@@ -52,9 +52,9 @@ public static class StarChartDescriptorManager
         // near matches are ignored.
         var nearestPlanetDescriptor = chartDescriptorsNearNearestPlanet.First();
         var planetGo = nearestPlanetDescriptor.RelativeToPlanet;
-        var planetBody = nearestPlanetDescriptor.RelativeToContainer;
+        var planetContainer = nearestPlanetDescriptor.RelativeToContainer;
 
-        var relevantChartDescriptorsList = planetBody.GetComponentsInChildren<CelestialBodyChartDescriptor>().ToList().FindAll(
+        var relevantChartDescriptorsList = planetContainer.GetComponentsInChildren<CelestialBodyChartDescriptor>().ToList().FindAll(
             descriptor => descriptor.LocalityType == CelestialBodyChartDescriptor.Type.RelativeToPlanet &&
                           !descriptor.CelestialBody.Hidden);
 
@@ -65,7 +65,7 @@ public static class StarChartDescriptorManager
         var iconList = relevantChartDescriptorsList.Map(descriptor => new DynamicStarChartIconData(descriptor, axis2, true));
 
         var shipPosition = StarChartIconComputationHelper.GetNormalized2DPosition(PlayerShip.Instance.gameObject.transform.position, axis2,
-            relevantChartDescriptorsList.First().LocalChartScaleDownFactor, planetBody, planetGo);
+            relevantChartDescriptorsList.First().LocalChartScaleDownFactor, planetContainer, planetGo);
         var icon = GetShipIcon(shipPosition, axis2);
 
         iconList.Add(icon);

@@ -107,20 +107,20 @@ public class TouchJoystick : MonoBehaviour
     {
         if (pointerDown)
         {
-            var touch = Input.touches;
-            for (int i = 0; i < touch.Count(); i++)
+            var touches = Input.touches;
+            for (int i = 0; i < touches.Count(); i++)
             {
                 // Once a finger has started on the joystick, only that finger is followed. Until
                 // then, every touch is tested.
-                if(idOfTouchThatStartedOnJoystick != null && touch[i].fingerId != idOfTouchThatStartedOnJoystick)
+                if(idOfTouchThatStartedOnJoystick != null && touches[i].fingerId != idOfTouchThatStartedOnJoystick)
                 {
                     continue;
                 }
 
-                var validStartedOnJoystickTouch = GetInput(touch[i].position);
+                var validStartedOnJoystickTouch = GetInput(touches[i].position);
                 if(validStartedOnJoystickTouch)
                 {
-                    idOfTouchThatStartedOnJoystick = touch[i].fingerId;
+                    idOfTouchThatStartedOnJoystick = touches[i].fingerId;
                 }
             }
 

@@ -221,10 +221,10 @@ public class TradingEntity : MonoBehaviour
                 // stock is below its initial level. For example, initial demand 200, initial stock
                 // 98, current stock 90, current demand 150 gives a change of 58, so demand becomes
                 // 208.
-                int newQuantity = -this.GetCurrentQuantityOfItemForBuy(itemName) + sellable.Quantity + this.GetInitialQuantityOfItemForSale(itemName) - this.GetCurrentQuantityOfItemForSale(itemName);
+                int demandChange = -this.GetCurrentQuantityOfItemForBuy(itemName) + sellable.Quantity + this.GetInitialQuantityOfItemForSale(itemName) - this.GetCurrentQuantityOfItemForSale(itemName);
                 this.ChangeQuantityOfItemForBuy(
                     itemName, 
-                    newQuantity,
+                    demandChange,
                     quantDiff > 0 // dontRecurse: If the player is BUYING from future stock, we don't want players to exploit demand, so don't increase demand from sale.
                     );
             }

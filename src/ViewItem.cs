@@ -78,8 +78,8 @@ public class ViewItem : MonoBehaviour
 	{
 		get
 		{
-			int totalCost = InventoryDataManager.Currency;
-			if (totalCost < quantToBuyOrSell * price)
+			int currency = InventoryDataManager.Currency;
+			if (currency < quantToBuyOrSell * price)
 			{
 				// Player can't afford the addtl item
 				return false;
