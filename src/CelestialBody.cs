@@ -314,13 +314,13 @@ public class CelestialBody : MonoBehaviour {
 		int xp = 0;
 		switch (targetDiamondEmphasis) {
 		case CelestialBodyTargetDiamond.Emphasis.Weak:
-			xp = 400;
+			xp = DesignConstants.XP_FOR_DISCOVERY_S;
 			break;
 		case CelestialBodyTargetDiamond.Emphasis.Regular:
-			xp = 500;
+			xp = DesignConstants.XP_FOR_DISCOVERY_M;
 			break;
 		case CelestialBodyTargetDiamond.Emphasis.Strong:
-			xp = 750; // planets r biggger
+			xp = DesignConstants.XP_FOR_DISCOVERY_L; // planets r biggger
 			break;
 		}
 		// Set and saved before the XP and message so a repeat call in a later physics step returns

@@ -334,7 +334,7 @@ public class GameController : MonoBehaviour
         AchievementsHelper.AddProgress("interstellar_jump", 1);
 
         // Arbitrary Decision on discovery amount:
-        int xpReward = 1000;
+        int xpReward = DesignConstants.XP_FOR_DISCOVERY_SOLAR_SYSTEM;
 
         // Marked as discovered before the XP grant and the message, so a repeat visit cannot
         // reward again.

@@ -21,9 +21,6 @@ public class HelpView : SubView {
     [SerializeField] private SimpleTabButton movementTradingButton;
     [SerializeField] private SimpleTabButton movementShipsAndExplorationButton;
 
-    /// <summary>
-    /// Declared but unused; OnOpen opens Page.Movement directly.
-    /// </summary>
     const Page DEFAULT_PAGE = Page.Movement;
 
     [SerializeField] private ScrollRect contentScroller;
@@ -48,7 +45,7 @@ public class HelpView : SubView {
             SelectPage(Page.ShipsAndExploration);
         });
 
-        SelectPage(Page.Movement);
+        SelectPage(DEFAULT_PAGE);
     }
 
     void SelectPage(Page page) {

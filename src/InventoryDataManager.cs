@@ -92,7 +92,7 @@ public static class InventoryDataManager {
     public static int XPForNextLevel {
         get {
             // Example: at level 1, 1300 + (240^1.07) is about 1300 + 355 = 1655 XP to level up.
-            return 1300 + (int)Mathf.Pow((Level + 1) * 120f, 1.07f);
+            return DesignConstants.BASE_LEVEL_SCALE + (int)Mathf.Pow((Level + 1) * DesignConstants.LEVEL_SCALE, DesignConstants.LEVEL_CURVE);
         }
     }
     public static int Level {
@@ -140,7 +140,7 @@ public static class InventoryDataManager {
                 int leftover = XP - XPForNextLevel;
                 XP = leftover;
                 Level++;
-                ChangeHardCurrency(25);
+                ChangeHardCurrency(DesignConstants.HARD_CURRENCY_REWARD_FOR_LEVEL_UP);
             }
             leveledUp = true;
         }

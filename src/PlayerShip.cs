@@ -670,7 +670,7 @@ public class PlayerShip : MonoBehaviour {
         particlesMinSpeed = 6f;
         particlesMaxSpeed = 12f;
         playerMaxSpeedForParticleFx = 50f;
-        playerMinSpeedForParticleFx = TIME_TO_DISABLE_WING_TRAILS;
+        playerMinSpeedForParticleFx = 0.2f;
         dustParticleSystemEM.rate = 200f;
         break;
       case ParticleSystemType.SpaceDust:
@@ -1070,14 +1070,13 @@ public class PlayerShip : MonoBehaviour {
   }
 
   private void IncludeWarpAudioIfAboveSpeedThreshold() {
-    // The threshold works out to 480000.
-    if (rb.velocity.magnitude > SPEED_THRESHOLD_FOR_APPROACHING_WARP * 1200) {
+    if (rb.velocity.magnitude > 480000f) {
       IncludeWarpAudio();
     }
   }
 
   private void IncludeWarpAudio() {
-    AudioManager.Instance.IncludeSoundtrackLayer(Music.Warp, 2, ARTIFICIAL_DRAG_NEAR_PLANET_TIME, 7f);
+    AudioManager.Instance.IncludeSoundtrackLayer(Music.Warp, 2, 1.5f, 7f);
   }
 
   /// <summary>
@@ -1293,8 +1292,8 @@ public class PlayerShip : MonoBehaviour {
   private void StretchGeometryBySpeed(float speed) {
     float zScale = 1;
 
-    if (speed > SPEED_THRESHOLD_FOR_APPROACHING_WARP * 50) {
-      float fraction = Mathf.InverseLerp(SPEED_THRESHOLD_FOR_APPROACHING_WARP * 50, SPEED_THRESHOLD_FOR_APPROACHING_WARP * 1250, speed);
+    if (speed > 20000f) {
+      float fraction = Mathf.InverseLerp(20000f, 500000f, speed);
       zScale = Mathf.Lerp(1, MAX_LENGTH_DURING_WARP, fraction);
     }
 

@@ -124,11 +124,11 @@ public class ShipData
 	public string GetFormattedThrustMultiplier()
 	{
 		Rarity rarity = Rarity.Trash;
-		if (BaseThrustMultiplier > 3.5f) {
+		if (BaseThrustMultiplier > DesignConstants.EPIC_THRUST_MULTIPLIER_MIN) {
 			rarity = Rarity.Epic;
-		} else if (BaseThrustMultiplier > 2.5f) {
+		} else if (BaseThrustMultiplier > DesignConstants.RARE_THRUST_MULTIPLIER_MIN) {
 			rarity = Rarity.Rare;
-		} else if (BaseThrustMultiplier > 1.5f) {
+		} else if (BaseThrustMultiplier > DesignConstants.UNCOMMON_THRUST_MULTIPLIER_MIN) {
 			rarity = Rarity.Uncommon;
 		}
 
@@ -147,11 +147,11 @@ public class ShipData
 	public string GetFormattedDecelMultiplier()
 	{
 		Rarity rarity = Rarity.Trash;
-		if (BaseBrakeDragMultiplier > 1.6f) {
+		if (BaseBrakeDragMultiplier > DesignConstants.EPIC_DECEL_MULTIPLIER_MIN) {
 			rarity = Rarity.Epic;
-		} else if (BaseBrakeDragMultiplier > 1.2f) {
+		} else if (BaseBrakeDragMultiplier > DesignConstants.RARE_DECEL_MULTIPLIER_MIN) {
 			rarity = Rarity.Rare;
-		} else if (BaseBrakeDragMultiplier > 1.025f) {
+		} else if (BaseBrakeDragMultiplier > DesignConstants.UNCOMMON_DECEL_MULTIPLIER_MIN) {
 			rarity = Rarity.Uncommon;
 		}
 		return Utilities.FormatMultiplier(BaseBrakeDragMultiplier).Color(Item.RarityColorsHex[(int) rarity]);
@@ -163,11 +163,11 @@ public class ShipData
 	public string GetFormattedCargoCapacity()
 	{
 		Rarity rarity = Rarity.Trash;
-		if (BaseCargoCapacity > 300) {
+		if (BaseCargoCapacity > DesignConstants.EPIC_CARGO_MIN) {
 			rarity = Rarity.Epic;
-		} else if (BaseCargoCapacity > 200) {
+		} else if (BaseCargoCapacity > DesignConstants.RARE_CARGO_MIN) {
 			rarity = Rarity.Rare;
-		} else if (BaseCargoCapacity > 100) {
+		} else if (BaseCargoCapacity > DesignConstants.UNCOMMON_CARGO_MIN) {
 			rarity = Rarity.Uncommon;
 		}
 		string baseStr = BaseCargoCapacity.ToString().Color(Item.RarityColorsHex[(int) rarity]);

@@ -20,7 +20,7 @@ public class Speedometer : MonoBehaviour
         var formattedSpeed = Utilities.FormatSpeed(speed);
         // Warp is detected when the speed formats to the same text as 600000. Any speed that
         // displays identically counts as warping.
-        var warping = formattedSpeed == Utilities.FormatSpeed(600000);
+        var warping = formattedSpeed == Utilities.FormatSpeed(PlayerShip.GLOBAL_MAX_SPEED);
         speedText.text = "SPEED: " + formattedSpeed;
         LerpSpeedometer(PeicewiseLogarithm(speed));
         // The braking colour takes priority. Speed updates leave the colours alone while braking.

@@ -304,7 +304,7 @@ public class TradingEntity : MonoBehaviour
 
         // Real time runs three times faster for trading; for example, 10 real minutes become 30
         // scaled minutes. Sub-minute remainders are lost, and timeLastUpdated still moves to now.
-        int minsPassed = (int)(diff * OverrideTimescale * 3.0f / (60.0f * 1000.0f)); // ms
+        int minsPassed = (int)(diff * OverrideTimescale * DesignConstants.DEFAULT_TRADER_TIME_MULTIPLIER / (60.0f * 1000.0f)); // ms
         UpdateStockOverTime(minsPassed);
     }
 
